@@ -1,0 +1,11 @@
+using System;
+
+namespace Genassemblage.Enum
+{
+    public enum Sex
+    {
+        Female,
+        Male,
+        Unknown
+    }
+}

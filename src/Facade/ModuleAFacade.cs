@@ -1,0 +1,350 @@
+namespace Genassemblage.Facade
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+
+    using Application = System.Windows.Application;
+
+    using ExcelAccess;
+    using ExcelAccess.Interfaces;
+
+    using Geneassemblage.Enum;
+
+    using Interfaces;
+
+    using Logic;
+
+    using Microsoft.Office.Interop.Excel;
+
+    using Model;
+
+    using Structs;
+
+    /// <summary>
+    /// Summary description for ModuleAFacade.
+    /// </summary>
+    public class ModuleAFacade : IModuleAFacade
+    {
+        /// <summary>
+        /// Output writer used by every Insert method of this facade; created once per facade
+        /// instance.
+        /// </summary>
+        private readonly IExcelResultRepository _excelOutputRepository;
+        private readonly IBreedingLogic _logic;
+
+        /// <summary>
+        /// Builds its own repository and logic instances, so the facade has no injected
+        /// dependencies.
+        /// </summary>
+        public ModuleAFacade()
+        {
+            this._excelOutputRepository = new ExcelResultRepository();
+            this._logic = new BreedingLogic();
+        }
+
+        /// <summary>
+        /// The insert calculation worksheet
+        /// </summary>
+        /// <param name="excelWorkSheet">The excel work sheet.</param>
+        /// <param name="breedingPairs">The breeding pairs.</param>
+        /// <param name="getMaxValueFunction">The get max value function.</param>
+        /// <param name="functionPrimary">The function primary.</param>
+        /// <param name="functionVIndex">The function v index.</param>
+        /// <param name="worksheetTitle">The worksheet title.</param>
+        /// <param name="primaryHeader">The primary header.</param>
+        /// <param name="vIndexHeader">The v index header.</param>
+        /// <param name="displayWithVindexValues">if set to <c>true</c> [display with vindex values].</param>
+        /// <param name="numberFormat">The number format.</param>
+        /// <param name="numberFormatVindex">The number format vindex.</param>
+        public void InsertCalculationWorksheet(
+            Worksheet excelWorkSheet,
+            IEnumerable<BreedingPair> breedingPairs,
+            Func<IEnumerable<BreedingPair>, double> getMaxValueFunction,
+            Func<BreedingPair, double> functionPrimary,
+            Func<BreedingPair, double, double> functionVIndex,
+            string worksheetTitle,
+            string primaryHeader,
+            string vIndexHeader,
+            bool displayWithVindexValues,
+            string numberFormat,
+            string numberFormatVindex)
+        {
+            // Renaming happens before any grid is written, so the sheet carries its final title
+            // even if a later insert throws.
+            excelWorkSheet.Name = worksheetTitle;
+            // Primary grid starts at the repository's default position; its returned range marks
+            // where the grid ends, which fixes the rows below.
+            var outputHeaderRanges = this._excelOutputRepository.InsertPopulationGrid(
+                functionPrimary,
+                excelWorkSheet,
+                breedingPairs,
+                primaryHeader,
+                Application.Current.Resources["ResultsHeaderMale"] as string,
+                Application.Current.Resources["ResultsHeaderFemale"] as string,
+                numberFormat: numberFormat);
+            // Deviation and average are placed two rows under the primary grid, in column 2. Both
+            // are taken over the primary values of all pairs, so an empty pair sequence makes
+            // Average throw.
+            var outputHeaderResultsRanges = this._excelOutputRepository.InsertStandartDeviationAverage(
+                excelWorkSheet,
+                Application.Current.Resources["StandardVariation"] as string,
+                Application.Current.Resources["Average"] as string,
+                this._logic.GetStandardDeviation(
+                    breedingPairs.Select(functionPrimary)),
+                    breedingPairs.Select(functionPrimary).Average(),
+                    2,
+                    outputHeaderRanges.Row + 2);
+            // The v-index grid is optional. When shown, it goes two rows below the
+            // deviation/average block, so the three blocks never overlap.
+            if (displayWithVindexValues)
+            {
+                // The maximum is computed once over all pairs and passed to each per-pair call
+                // instead of being recomputed per cell.
+                var maxValue = getMaxValueFunction(breedingPairs);
+                this._excelOutputRepository.InsertPopulationGrid(
+                    pair => functionVIndex(pair, maxValue),
+                    excelWorkSheet,
+                    breedingPairs,
+                    vIndexHeader,
+                    Application.Current.Resources["ResultsHeaderMale"] as string,
+                    Application.Current.Resources["ResultsHeaderFemale"] as string,
+                    startRow: outputHeaderResultsRanges.Row + 2,
+                    numberFormat: numberFormatVindex);
+            }
+        }
+
+        /// <summary>
+        /// The insert heterozygosity worksheet
+        /// </summary>
+        /// <param name="excelWorkSheet">The excel work sheet.</param>
+        /// <param name="breedingPairs">The breeding pairs.</param>
+        /// <param name="_i_H">The i_ h.</param>
+        /// <param name="displayWithVindexValues">The display with vindex values.</param>
+        public void InsertHeterozygosityWorksheet(
+            Worksheet excelWorkSheet,
+            IEnumerable<BreedingPair> breedingPairs,
+            double? _i_H,
+            bool displayWithVindexValues)
+        {
+            // Heterozygosity sheet: v-index values are shown only when an importance weight is
+            // given; displayWithVindexValues from the caller is not used here, the null check on
+            // _i_H decides.
+            this.InsertCalculationWorksheet(
+                excelWorkSheet,
+                breedingPairs,
+                BreedingPair.GetMaxHeterozygotyProbability,
+                BreedingPair.GetAverageChildrenHeterozygotyProbability,
+                (pair, maxValue) => BreedingPair.GetChildrenComponentVh(pair, _i_H ?? 0, maxValue),
+                Application.Current.Resources["ExcelWorksheetHeterozygosity"] as string,
+                Application.Current.Resources["ResultsHeaderHeterozygosity"] as string,
+                Application.Current.Resources["ResultsHeaderHeterozygosity_v_index"] as string,
+                displayWithVindexValues: _i_H != null,
+                numberFormat: "0.000",
+                numberFormatVindex: "0.0000");
+        }
+
+        /// <summary>
+        /// The insert weak heterozygosity worksheet
+        /// </summary>
+        /// <param name="excelWorkSheet">The excel work sheet.</param>
+        /// <param name="breedingPairs">The breeding pairs.</param>
+        /// <param name="_i_wh">The i_wh.</param>
+        /// <param name="displayWithVindexValues">The display with vindex values.</param>
+        public void InsertWeakHeterozygosityWorksheet(
+            Worksheet excelWorkSheet,
+            IEnumerable<BreedingPair> breedingPairs,
+            double? _i_wh,
+            bool displayWithVindexValues)
+        {
+            // Weak heterozygosity sheet; as with heterozygosity, the v-index grid depends only on
+            // whether _i_wh has a value.
+            this.InsertCalculationWorksheet(
+                excelWorkSheet,
+                breedingPairs,
+                BreedingPair.GetMaxWeakHeterozygotyProbability,
+                BreedingPair.GetAverageChildrenWeakHeterozygotyProbability,
+                (pair, maxValue) => BreedingPair.GetChildrenComponentVwh(pair, _i_wh ?? 0, maxValue),
+                Application.Current.Resources["ExcelWorksheetWeakHeterozygotes"] as string,
+                Application.Current.Resources["ResultsHeaderWeakHeterozygote"] as string,
+                Application.Current.Resources["ResultsHeaderWeakHeterozygote_v_index"] as string,
+                displayWithVindexValues: _i_wh != null,
+                numberFormat: "0.0000",
+                numberFormatVindex: "0.0000");
+        }
+
+        /// <summary>
+        /// The insert allele count worksheet
+        /// </summary>
+        /// <param name="excelWorkSheet">The excel work sheet.</param>
+        /// <param name="breedingPairs">The breeding pairs.</param>
+        /// <param name="_i_ar">The i_ar.</param>
+        /// <param name="displayWithVindexValues">The display with vindex values.</param>
+        public void InsertAlleleCountWorksheet(
+            Worksheet excelWorkSheet,
+            IEnumerable<BreedingPair> breedingPairs,
+            double? _i_ar,
+            bool displayWithVindexValues)
+        {
+            // Allele count sheet; the v-index grid appears only when _i_ar has a value.
+            this.InsertCalculationWorksheet(
+                excelWorkSheet,
+                breedingPairs,
+                BreedingPair.GetMaxAlleleCount,
+                BreedingPair.GetChildrenDiverseAlleleCount,
+                (pair, maxValue) => BreedingPair.GetChildrenComponentVar(pair, _i_ar ?? 0, maxValue),
+                Application.Current.Resources["ExcelWorksheetAllelesInherited"] as string,
+                Application.Current.Resources["ResultsHeaderAllelesCount"] as string,
+                Application.Current.Resources["ResultsHeaderAllelesCount_v_index"] as string,
+                displayWithVindexValues: _i_ar != null,
+                numberFormat: null,
+                numberFormatVindex: "0.0000");
+        }
+
+        /// <summary>
+        /// The insert summary
+        /// </summary>
+        /// <param name="excelWorkSheet">The excel work sheet.</param>
+        /// <param name="breedingPairs">The breeding pairs.</param>
+        /// <param name="functionChi2">The function chi2.</param>
+        /// <param name="worksheetTitle">The worksheet title.</param>
+        /// <param name="ih">The ih.</param>
+        /// <param name="iwh">The iwh.</param>
+        /// <param name="iar">The iar.</param>
+        /// <param name="bestParentsCount">The best parents count.</param>
+        public void InsertSummary(
+            Worksheet excelWorkSheet,
+            List<BreedingPair> breedingPairs,
+            Func<AverageFor, AverageFor, double> functionChi2,
+            string worksheetTitle,
+            double ih,
+            double iwh,
+            double iar,
+            int bestParentsCount)
+        {
+            // Summary sheet: combined v-index grid, importance weights, then the all-pairs versus
+            // selected-set averages.
+            excelWorkSheet.Name = worksheetTitle;
+
+            // The grid shows the combined v-index per pair with four decimals; its end position
+            // anchors the blocks placed beside and below it.
+            var outputHeaderRanges = this._excelOutputRepository.InsertPopulationGrid(
+                BreedingPair.GetChildrenComponentV,
+                excelWorkSheet,
+                breedingPairs,
+                Application.Current.Resources["Sumarised_v_index"] as string,
+                Application.Current.Resources["ResultsHeaderMale"] as string,
+                Application.Current.Resources["ResultsHeaderFemale"] as string,
+                numberFormat: "0.0000");
+
+            // Importance weights sit two columns right of the grid, starting at row 3.
+            this._excelOutputRepository.InsertImportance(excelWorkSheet, ih, iwh, iar, outputHeaderRanges.Column + 2, 3);
+            // Averages over every pair. Each Average throws on an empty list, so the summary needs
+            // at least one pair.
+            var averageFor = new AverageFor
+            {
+                H = breedingPairs.Select(x => x.HeterozygotyProbability).Average(),
+                Wh = breedingPairs.Select(x => x.WeakHeterozygotyProbability).Average(),
+                Ar = breedingPairs.Select(x => x.AlleleCount).Average(),
+                V = breedingPairs.Select(x => x.V).Average()
+            };
+
+            // The selected set is the pairs flagged IsBold. If none are flagged, the Average calls
+            // below throw.
+            var best = breedingPairs.Where(x => x.IsBold).ToArray();
+            // Same four measures averaged only over the selected set, for comparison with the
+            // all-pairs averages.
+            var setAverage = new AverageFor
+            {
+                H = best.Select(x => x.HeterozygotyProbability).Average(),
+                Wh = best.Select(x => x.WeakHeterozygotyProbability).Average(),
+                Ar = best.Select(x => x.AlleleCount).Average(),
+                V = best.Select(x => x.V).Average()
+            };
+            // Both average rows and the statistic from functionChi2 go two rows under the grid, in
+            // column 2.
+            this._excelOutputRepository.InsertAverageSet(
+                excelWorkSheet,
+                averageFor,
+                setAverage,
+                functionChi2(averageFor, setAverage),
+                2,
+                outputHeaderRanges.Row + 2);
+        }
+
+        /// <summary>
+        /// The try saving
+        /// </summary>
+        /// <param name="excelApp">The excel app.</param>
+        /// <param name="excelWorkBook">The excel work book.</param>
+        /// <param name="savePath">The save path.</param>
+        private void TrySaving(Microsoft.Office.Interop.Excel.Application excelApp, Workbook excelWorkBook, string savePath)
+        {
+            // The file name depends on the version reported by the running Excel instance.
+            var excelVersion = this.GetOfficeVersion(excelApp);
+
+            // Only a version reported as "11.0" gets ".xls" appended; every other version saves
+            // under savePath exactly as given.
+            if (excelVersion == ExcelVersion.Excel2003)
+            {
+                excelWorkBook.SaveAs(savePath + ".xls", XlFileFormat.xlWorkbookNormal);
+            }
+            else
+            {
+                excelWorkBook.SaveAs(savePath, XlFileFormat.xlWorkbookNormal);
+            }
+
+            // The workbook is closed and Excel quit right after saving, so neither object can be
+            // used again after this call.
+            excelWorkBook.Close();
+            excelApp.Quit();
+        }
+
+        /// <summary>
+        /// The get office version
+        /// </summary>
+        /// <param name="excel">The excel.</param>
+        /// <returns>The <see cref="ExcelVersion"/>.</returns>
+        private ExcelVersion GetOfficeVersion(Microsoft.Office.Interop.Excel.Application excel)
+        {
+            // Maps the Version string of the Excel application to the enum. Any value not listed
+            // falls through to Unknown.
+            switch (excel.Version)
+            {
+                case "7.0":
+                    return ExcelVersion.Excel95;
+                case "8.0":
+                    return ExcelVersion.Excel97;
+                case "9.0":
+                    return ExcelVersion.Excel2000;
+                case "10.0":
+                    return ExcelVersion.Excel2002;
+                case "11.0":
+                    return ExcelVersion.Excel2003;
+                case "12.0":
+                    return ExcelVersion.Excel2007;
+                case "14.0":
+                    return ExcelVersion.Excel2010;
+                case "15.0":
+                    return ExcelVersion.Excel2013;
+                case "16.0":
+                    return ExcelVersion.Excel2016;
+            }
+
+            return ExcelVersion.Unknown;
+        }
+
+        /// <summary>
+        /// The ce
+        /// </summary>
+        /// <param name="allPairsAverage">The all pairs average.</param>
+        /// <param name="setAverage">The set average.</param>
+        /// <returns>The <see cref="double"/>.</returns>
+        private double ce(AverageFor allPairsAverage, AverageFor setAverage)
+        {
+            // Delegates to the breeding logic's X2 statistic; its signature matches the
+            // functionChi2 parameter of InsertSummary.
+            return this._logic.GetStatisticX2(allPairsAverage, setAverage);
+        }
+    }
+}
