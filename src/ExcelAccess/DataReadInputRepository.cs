@@ -6,7 +6,6 @@ using Genassemblage.Enum;
 using Genassemblage.ExcelAccess.Interfaces;
 using Genassemblage.Model;
 using Genassemblage.StaticResources;
-using Genassemblage.Validation;
 
 namespace Genassemblage.ExcelAccess
 {

@@ -6,7 +6,6 @@ using Genassemblage.Model;
 using Genassemblage.Structs;
 using System.Data;
 using System.Windows.Forms;
-using Genassemblage.XmlAccess;
 using Genassemblage.ExcelAccess.CommonMethods;
 
 namespace Genassemblage.ExcelAccess

@@ -1,13 +1,9 @@
 using Genassemblage.Facade.Interfaces;
-using Genassemblage.DataAccess;
 using Genassemblage.ExcelAccess;
-using Genassemblage.ExcelAccess.ExcelProcessor;
 using Genassemblage.Facade.Interfaces;
-using Genassemblage.FastaDataAccess;
 using Genassemblage.Logic;
 using Genassemblage.Logic.SetLogic;
 using Genassemblage.Model;
-using Genassemblage.ProgressBar;
 using Genassemblage.Structs;
 using Color = System.Drawing.Color;
 

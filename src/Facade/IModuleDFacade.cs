@@ -1,0 +1,9 @@
+namespace Genassemblage.Facade
+{
+    /// <summary>
+    /// The module D facade; the conversion itself runs in ModuleDViewModel.
+    /// </summary>
+    public interface IModuleDFacade
+    {
+    }
+}
