@@ -18,6 +18,62 @@ namespace Genassemblage.ExcelAccess
             return result == true ? openFileDialog.FileName : "";
         }
 
+        /// <summary>
+        /// Reads the population groups: with geneticChange the repeat motif and flanking-region
+        /// rows come first and the locus names are in row 3, otherwise in row 1.
+        /// </summary>
+        public PopulationGroupTable ReadDataFromExcel(string path, string errorMessage, string errorHeader, bool geneticChange)
+        {
+            var headerRow = geneticChange ? 3 : 1;
+            return ReadFirstWorksheet(path, (excelWorkSheet, lastCell) =>
+                CreateIndividualsFromPopulationGroup(excelWorkSheet, lastCell,
+                    CreateLocus(excelWorkSheet, lastCell, 5, headerRow, geneticChange), headerRow + 1));
+        }
+
+        public PopulationGroupTable ReadDataFromDat(string path, string errorMessage, string errorHeader, bool geneticChange)
+        {
+            return ReadFirstWorksheet(path, (excelWorkSheet, lastCell) =>
+                CreateIndividualsFromPopulationGroupDat(excelWorkSheet, lastCell,
+                    CreateLocus(excelWorkSheet, lastCell, 5, 1, geneticChange)));
+        }
+
+        /// <summary>
+        /// Reads a gamete bank: locus names in row 1 from column 2, one sample a row from row 2.
+        /// </summary>
+        public Population ReadDataFromGametExcel(string path, string errorMessage, string errorHeader, bool geneticChange)
+        {
+            const int initialColumn = 2;
+            return ReadFirstWorksheet(path, (excelWorkSheet, lastCell) =>
+                CreateIndividualsFromGametBank(excelWorkSheet, initialColumn, lastCell,
+                    CreateLocus(excelWorkSheet, lastCell, initialColumn, 1, geneticChange)));
+        }
+
+        /// <summary>
+        /// Opens the file, reads its first worksheet up to the last used cell, and closes the
+        /// workbook and quits Excel whatever happens; a failure is left to the caller.
+        /// </summary>
+        private static T ReadFirstWorksheet<T>(string path, Func<Worksheet, Range, T> read)
+        {
+            var excelApp = new Application();
+            try
+            {
+                var excelWorkBook = excelApp.Workbooks.Open(path);
+                try
+                {
+                    Worksheet excelWorkSheet = excelWorkBook.Worksheets[1];
+                    return read(excelWorkSheet, excelWorkSheet.Cells.SpecialCells(XlCellType.xlCellTypeLastCell));
+                }
+                finally
+                {
+                    excelWorkBook.Close();
+                }
+            }
+            finally
+            {
+                excelApp.Quit();
+            }
+        }
+
         public List<Locus> CreateLocus(Worksheet excelWorkSheet, Range lastCell, int initialColumn, int headerRow, bool geneticChange)
         {
             var tmpLoci = new List<Locus>();
