@@ -19,6 +19,8 @@ namespace Genassemblage.Facade
 
     using Model;
 
+    using StaticResources;
+
     using Structs;
 
     /// <summary>
@@ -270,6 +272,149 @@ namespace Genassemblage.Facade
                 functionChi2(averageFor, setAverage),
                 2,
                 outputHeaderRanges.Row + 2);
+        }
+
+        /// <summary>
+        /// Writes a worksheet for each indicator checked, each showing only the pairs with the
+        /// bestValuesCount best values of its indicator.
+        /// </summary>
+        public void GetExcelBasedOnPrimaryIndicators(
+            PopulationGroupTable populationGroups,
+            bool withHeterozygosity,
+            bool withWeakHeterozygosity,
+            bool withAlleleCount,
+            int bestValuesCount,
+            string savePath)
+        {
+            this.WriteIndicatorWorksheets(populationGroups, withHeterozygosity, withWeakHeterozygosity, withAlleleCount, bestValuesCount, savePath);
+        }
+
+        /// <summary>
+        /// Writes a worksheet for each indicator checked, showing every pair.
+        /// </summary>
+        public void GetExcelBasedOnPrimaryIndicators(
+            PopulationGroupTable populationGroups,
+            bool withHeterozygosity,
+            bool withWeakHeterozygosity,
+            bool withAlleleCount,
+            string savePath)
+        {
+            this.WriteIndicatorWorksheets(populationGroups, withHeterozygosity, withWeakHeterozygosity, withAlleleCount, null, savePath);
+        }
+
+        /// <summary>
+        /// Writes a worksheet with its v-index grid for each indicator checked, marks the best set
+        /// of setCount pairs by V and writes the summary worksheet.
+        /// </summary>
+        public void GetExcelBasedOnVindex(
+            PopulationGroupTable populationGroups,
+            bool withHeterozygosity,
+            bool withWeakHeterozygosity,
+            bool withAlleleCount,
+            double ih,
+            double iwh,
+            double iar,
+            int setCount,
+            string savePath)
+        {
+            var breedingPairs = populationGroups.GetAllBreedingPairs();
+            var excelApp = new Microsoft.Office.Interop.Excel.Application();
+            var excelWorkBook = excelApp.Workbooks.Add();
+            var worksheetCount = 0;
+
+            // V adds all three components, so every pair gets each of them: a worksheet computes
+            // its own, and those of an indicator left unchecked are computed here.
+            if (withHeterozygosity)
+                this.InsertHeterozygosityWorksheet(NextWorksheet(excelWorkBook, worksheetCount++), breedingPairs, ih, true);
+            else
+                SetComponent(breedingPairs, BreedingPair.GetMaxHeterozygotyProbability, BreedingPair.GetChildrenComponentVh, ih);
+            if (withWeakHeterozygosity)
+                this.InsertWeakHeterozygosityWorksheet(NextWorksheet(excelWorkBook, worksheetCount++), breedingPairs, iwh, true);
+            else
+                SetComponent(breedingPairs, BreedingPair.GetMaxWeakHeterozygotyProbability, BreedingPair.GetChildrenComponentVwh, iwh);
+            if (withAlleleCount)
+                this.InsertAlleleCountWorksheet(NextWorksheet(excelWorkBook, worksheetCount++), breedingPairs, iar, true);
+            else
+                SetComponent(breedingPairs, BreedingPair.GetMaxAlleleCount, BreedingPair.GetChildrenComponentVar, iar);
+
+            this._logic.SelectBestBreedingPairsVindex(breedingPairs, setCount);
+            this.InsertSummary(
+                NextWorksheet(excelWorkBook, worksheetCount),
+                breedingPairs,
+                this.ce,
+                Application.Current.Resources["ExcelWorksheetSummary"] as string,
+                ih,
+                iwh,
+                iar,
+                setCount);
+            this.TrySaving(excelApp, excelWorkBook, savePath);
+            Settings.CurrentProgress += 100;
+        }
+
+        /// <summary>
+        /// The write indicator worksheets
+        /// </summary>
+        /// <param name="bestValuesCount">The best values count; null shows every pair.</param>
+        private void WriteIndicatorWorksheets(
+            PopulationGroupTable populationGroups,
+            bool withHeterozygosity,
+            bool withWeakHeterozygosity,
+            bool withAlleleCount,
+            int? bestValuesCount,
+            string savePath)
+        {
+            var excelApp = new Microsoft.Office.Interop.Excel.Application();
+            var excelWorkBook = excelApp.Workbooks.Add();
+            var worksheetCount = 0;
+
+            // Each worksheet gets pairs of its own, so one indicator's choice hides no pair on
+            // another indicator's worksheet.
+            void InsertWorksheet(
+                bool isChecked,
+                Action<IEnumerable<BreedingPair>, int> selectBest,
+                Action<Worksheet, IEnumerable<BreedingPair>> insertWorksheet)
+            {
+                if (!isChecked)
+                    return;
+                var breedingPairs = populationGroups.GetAllBreedingPairs();
+                if (bestValuesCount != null)
+                    selectBest(breedingPairs, bestValuesCount.Value);
+                insertWorksheet(NextWorksheet(excelWorkBook, worksheetCount++), breedingPairs);
+            }
+
+            InsertWorksheet(withHeterozygosity, this._logic.SelectBestBreedingPairsHeterozygoty,
+                (sheet, pairs) => this.InsertHeterozygosityWorksheet(sheet, pairs, null, false));
+            InsertWorksheet(withWeakHeterozygosity, this._logic.SelectBestBreedingPairsWeakHeterozygoty,
+                (sheet, pairs) => this.InsertWeakHeterozygosityWorksheet(sheet, pairs, null, false));
+            InsertWorksheet(withAlleleCount, this._logic.SelectBestBreedingAlleleCount,
+                (sheet, pairs) => this.InsertAlleleCountWorksheet(sheet, pairs, null, false));
+            this.TrySaving(excelApp, excelWorkBook, savePath);
+            Settings.CurrentProgress += 100;
+        }
+
+        /// <summary>
+        /// The new workbook's own worksheet first, then one added for every further one; each
+        /// advances the progress by 20, so four worksheets stay under the finished mark.
+        /// </summary>
+        /// <param name="excelWorkBook">The excel work book.</param>
+        /// <param name="worksheetCount">The number of worksheets already written.</param>
+        private static Worksheet NextWorksheet(Workbook excelWorkBook, int worksheetCount)
+        {
+            Settings.CurrentProgress += 20;
+            return worksheetCount == 0 ? excelWorkBook.Worksheets[1] : excelWorkBook.Worksheets.Add();
+        }
+
+        /// <summary>
+        /// Sets one v-index component of every pair, against the maximum over all pairs.
+        /// </summary>
+        private static void SetComponent(
+            List<BreedingPair> breedingPairs,
+            Func<IEnumerable<BreedingPair>, double> getMaxValueFunction,
+            Func<BreedingPair, double, double, double> functionVIndex,
+            double importance)
+        {
+            var maxValue = getMaxValueFunction(breedingPairs);
+            breedingPairs.ForEach(pair => functionVIndex(pair, importance, maxValue));
         }
 
         /// <summary>
