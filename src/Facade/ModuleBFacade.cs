@@ -1,5 +1,6 @@
 namespace Genassemblage.Facade
 {
+    using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using Genassemblage.ExcelAccess;
@@ -60,6 +61,35 @@ namespace Genassemblage.Facade
             Settings.CurrentProgress += 100;
             // Workbooks are written by InsertSets, so the caller always gets null.
             return null;
+        }
+
+        /// <summary>
+        /// Writes every chosen set, one block under the other and numbered from 1, into one
+        /// workbook at path.
+        /// </summary>
+        /// <param name="sets">The sets of the best females with each chosen combination of males.</param>
+        /// <param name="hasVarious">if set to <c>true</c> this workbook is one of several variants.</param>
+        /// <param name="considerAllele">if set to <c>true</c> the sets were chosen by allele count, otherwise by heterozygosity.</param>
+        /// <param name="path">The save path.</param>
+        private void InsertSets(IEnumerable<Set> sets, bool hasVarious, bool considerAllele, string path)
+        {
+            var title = (considerAllele ? "Sets chosen by number of alleles" : "Sets chosen by heterozygosity")
+                        + (hasVarious ? ", one of several variants of the best females" : string.Empty);
+            var excelApp = new Application();
+            var excelWorkBook = excelApp.Workbooks.Add();
+            Worksheet excelWorkSheet = excelWorkBook.Worksheets[1];
+            // A block's title takes the row above its start row, and one empty row parts blocks.
+            var startRow = 2;
+            var setNumber = 1;
+            foreach (var set in sets)
+            {
+                var lastCell = this._excelOutputRepository.InsertBestParentsSet(excelWorkSheet, set, (setNumber++).ToString(), true, title, startRow: startRow);
+                startRow = lastCell.Row + 3;
+            }
+
+            excelWorkBook.SaveAs(path, XlFileFormat.xlWorkbookNormal);
+            excelWorkBook.Close();
+            excelApp.Quit();
         }
     }
 }
