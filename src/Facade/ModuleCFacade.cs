@@ -1,7 +1,10 @@
+using System.Linq;
 using Genassemblage.ExcelAccess;
 using Genassemblage.Facade.Interfaces;
 using Genassemblage.Logic;
 using Genassemblage.Model;
+using Genassemblage.StaticResources;
+using Microsoft.Office.Interop.Excel;
 
 namespace Genassemblage.Facade
 {
@@ -17,6 +20,41 @@ namespace Genassemblage.Facade
         {
             _excelOutputRepository = new GametBankExcelResult();
             _logic = new GametBankLogic();
+        }
+
+        /// <summary>
+        /// Writes a worksheet for each set of samples that keeps alleleCount alleles: the samples,
+        /// their alleles per locus and the share of the population's alleles they keep.
+        /// </summary>
+        public Workbook GetExcel(Population totalPopulation, int alleleCount, string savePath)
+        {
+            var sets = _logic.GetIndividualsWithTargetNumberOfAlleles(totalPopulation, alleleCount).ToList();
+            var hasMultipleOptions = _logic.HasMultipleOptions(sets);
+            // Counted as the view model counts the allele total.
+            var allAllelesCount = totalPopulation.GetUniqueAlleles().Sum(x => x.Value.AllelesCount);
+            var excelApp = new Application();
+            var excelWorkBook = excelApp.Workbooks.Add();
+            var setNumber = 1;
+            foreach (var set in sets)
+            {
+                Worksheet excelWorkSheet = setNumber == 1 ? excelWorkBook.Worksheets[1] : excelWorkBook.Worksheets.Add();
+                var title = hasMultipleOptions ? "Selected samples, option " + setNumber : "Selected samples";
+                var uniqueAlleles = set.SetPopulation.GetUniqueAlleles();
+                // Each block starts one row below the row after the previous block, as the alleles
+                // underline the row above their start.
+                var lastCell = _excelOutputRepository.InsertGametBank(excelWorkSheet, set.SetPopulation, title);
+                lastCell = _excelOutputRepository.InsertGametBankUniqueAlleles(excelWorkSheet, uniqueAlleles, startRow: lastCell.Row + 1);
+                _excelOutputRepository.InsertGametBankgGeneticVariation(excelWorkSheet, set.SetPopulation,
+                    totalPopulation.GetCount(), set.PopulationCount,
+                    100 * uniqueAlleles.Sum(x => x.Value.AllelesCount) / allAllelesCount, startRow: lastCell.Row + 2);
+                setNumber++;
+            }
+
+            excelWorkBook.SaveAs(savePath, XlFileFormat.xlWorkbookNormal);
+            excelWorkBook.Close();
+            excelApp.Quit();
+            Settings.CurrentProgress += 100;
+            return null;
         }
     }
 }
