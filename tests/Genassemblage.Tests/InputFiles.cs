@@ -16,7 +16,7 @@ namespace Genassemblage.Tests
             var excelApp = new Application();
             var workbook = excelApp.Workbooks.Add();
             fill(workbook.Worksheets[1]);
-            var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xls");
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xls");
             workbook.SaveAs(path, XlFileFormat.xlWorkbookNormal);
             excelApp.Quit();
             return path;
