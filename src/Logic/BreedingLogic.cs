@@ -316,8 +316,9 @@ namespace Genassemblage.Logic
         }
 
         /// <summary>
-        /// Uses E[x²] with an n−1 divisor minus the squared mean; enumerates the sequence twice,
-        /// and one value makes count − 1 zero.
+        /// Sample standard deviation, √((Σx² − n·mean²)/(n−1)), summed as Σ(x − mean)², which is
+        /// the same and never falls below zero by rounding; enumerates the sequence twice, and one
+        /// value makes count − 1 zero.
         /// </summary>
         public double GetStandardDeviation(IEnumerable<double> doubleList)
         {
@@ -327,11 +328,11 @@ namespace Genassemblage.Logic
 
             foreach (var x in doubleList)
             {
-                sumOfX2 += x * x;
+                sumOfX2 += (x - avg) * (x - avg);
             }
             
             var result = sumOfX2/(count - 1);
-            var value = Math.Sqrt(result - (avg*avg));
+            var value = Math.Sqrt(result);
             return value;
         }
     }
