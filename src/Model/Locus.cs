@@ -121,8 +121,8 @@ namespace Genassemblage.Model
         {
             // With genetic change, the flanking region is removed and the rest is divided by the
             // motif, using integer division; for example, (130 - 100) / 3 gives 10. A RepeatMotif
-            // of 0 throws.
-            return geneticChange ? (this.Alleles[allelePosition].NucleotideCount - FlankingRegion) / RepeatMotif : this.Alleles[allelePosition].NucleotideCount;
+            // of 0 throws. A missing allele stays 0, so it is still written as missing.
+            return geneticChange && this.Alleles[allelePosition].HasAllData ? (this.Alleles[allelePosition].NucleotideCount - FlankingRegion) / RepeatMotif : this.Alleles[allelePosition].NucleotideCount;
         }
 
         /// <summary>
