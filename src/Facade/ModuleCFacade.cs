@@ -40,8 +40,8 @@ namespace Genassemblage.Facade
                 Worksheet excelWorkSheet = setNumber == 1 ? excelWorkBook.Worksheets[1] : excelWorkBook.Worksheets.Add();
                 var title = hasMultipleOptions ? "Selected samples, option " + setNumber : "Selected samples";
                 var uniqueAlleles = set.SetPopulation.GetUniqueAlleles();
-                // Each block starts one row below the row after the previous block, as the alleles
-                // underline the row above their start.
+                // The alleles underline the row above their start, so they leave the row under
+                // the samples empty; one empty row parts them from the share kept.
                 var lastCell = _excelOutputRepository.InsertGametBank(excelWorkSheet, set.SetPopulation, title);
                 lastCell = _excelOutputRepository.InsertGametBankUniqueAlleles(excelWorkSheet, uniqueAlleles, startRow: lastCell.Row + 1);
                 _excelOutputRepository.InsertGametBankgGeneticVariation(excelWorkSheet, set.SetPopulation,
