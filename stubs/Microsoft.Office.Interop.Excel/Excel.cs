@@ -280,11 +280,12 @@ namespace Microsoft.Office.Interop.Excel
             set
             {
                 object content = value;
-                var regions = _worksheet.Sheet.MergedRegions;
+                // Only a range of several cells can meet the hidden cells of a merged area.
+                var regions = IsSingleCell ? null : _worksheet.Sheet.MergedRegions;
                 foreach (var (row, column) in Addresses())
                 {
-                    var merged = regions.FirstOrDefault(x => x.IsInRange(row - 1, column - 1));
-                    if (!IsSingleCell && merged != null && (merged.FirstRow != row - 1 || merged.FirstColumn != column - 1))
+                    if (regions != null && regions.Any(x => x.IsInRange(row - 1, column - 1)
+                                                            && (x.FirstRow != row - 1 || x.FirstColumn != column - 1)))
                         continue;
                     var cell = GetCell(row, column, true);
                     switch (content)
