@@ -92,7 +92,7 @@ namespace Genassemblage.ExcelAccess
                 var locusType = GetLocusType(excelWorkSheet, headerRow, i, i + columnOffset);
                 // An empty header cell at a locus start means the columns are out of step with the
                 // merges, so the whole read fails.
-                if (!string.IsNullOrEmpty(excelWorkSheet.Cells[headerRow, i].Value.ToString()))
+                if (!string.IsNullOrEmpty(excelWorkSheet.Cells[headerRow, i].Value?.ToString()))
                 {
                     tmpLoci.Add(new Locus(excelWorkSheet.Cells[headerRow, i].Value, locusType, startColumn, lastColumn));
                     if(locusType == LocusType.Tetrasomic)
@@ -157,8 +157,7 @@ namespace Genassemblage.ExcelAccess
 
             for (var i = startRow; i <= lastCell.Row; i++)
             {
-                // Rows with a blank group cell are skipped. The Dat variant below reads every row
-                // from row 2.
+                // Rows with a blank group cell are skipped, here and in the Dat variant below.
                 if (string.IsNullOrEmpty(excelWorkSheet.Cells[i, populationGroupColumn].Value?.ToString()))
                     continue;
                 // Allele columns start at 5 and are used in tmpLoci order, with Type columns per
@@ -189,9 +188,8 @@ namespace Genassemblage.ExcelAccess
                 }
 
                 Sex sex;
-                // Any sex value other than "F", including "f", counts as male. An empty cell has a
-                // null Value, and ToString on it throws.
-                if (excelWorkSheet.Cells[i, sexColumn].Value.ToString() == "F")
+                // Any sex value other than "F", including "f" and an empty cell, counts as male.
+                if (excelWorkSheet.Cells[i, sexColumn].Value?.ToString() == "F")
                     sex = Sex.Female;
                 else
                     sex = Sex.Male;
@@ -219,6 +217,8 @@ namespace Genassemblage.ExcelAccess
 
             for (var i = startRow; i <= lastCell.Row; i++)
             {
+                if (string.IsNullOrEmpty(excelWorkSheet.Cells[i, populationGroupColumn].Value?.ToString()))
+                    continue;
                 var startCell = 5; //start at nucleotide count not header
                 string populationGroupName = excelWorkSheet.Cells[i, populationGroupColumn].Value.ToString();
                 if (!populationGroupData.ContainsKey(populationGroupName))
@@ -242,7 +242,7 @@ namespace Genassemblage.ExcelAccess
                 }
 
                 Sex sex;
-                if (excelWorkSheet.Cells[i, sexColumn].Value.ToString() == "F")
+                if (excelWorkSheet.Cells[i, sexColumn].Value?.ToString() == "F")
                     sex = Sex.Female;
                 else
                     sex = Sex.Male;
