@@ -31,6 +31,8 @@ namespace Microsoft.Office.Interop.Excel
 
         public string DecimalSeparator { get; set; } = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
 
+        public bool UseSystemSeparators { get; set; } = true;
+
         public Workbooks Workbooks { get; } = new Workbooks();
 
         /// <summary>

@@ -10,6 +10,7 @@ namespace Genassemblage.ExcelAccess.CommonMethods
         public static int DigitsAfterComma { get; set; } = 3;
         public static string InitialSeparator { get; set; }
         public static string ExcelSeparator { get; set; }
+        public static bool InitialUseSystemSeparators { get; set; }
 
         public static void DisplayLocusName(Worksheet excelWorkSheet, Model.Locus locus, int row, int column)
         {
@@ -131,13 +132,16 @@ namespace Genassemblage.ExcelAccess.CommonMethods
         }
 
         /// <summary>
-        /// Saves Excel's own separator and forces "." so numbers are written in invariant form.
+        /// Saves Excel's own separator and forces "." so numbers are written in invariant form;
+        /// Excel uses that separator only with the system separators turned off.
         /// </summary>
         public static void ChangeDecimalSeparator(Microsoft.Office.Interop.Excel.Application excelApp)
         {
             string s = excelApp.DecimalSeparator;
             ExcelSeparator = s;
             InitialSeparator = s;
+            InitialUseSystemSeparators = excelApp.UseSystemSeparators;
+            excelApp.UseSystemSeparators = false;
             excelApp.DecimalSeparator = ".";
         }
 
@@ -148,6 +152,7 @@ namespace Genassemblage.ExcelAccess.CommonMethods
         public static void ResetDecimalSeparator(Microsoft.Office.Interop.Excel.Application excelApp)
         {
             excelApp.DecimalSeparator = InitialSeparator;
+            excelApp.UseSystemSeparators = InitialUseSystemSeparators;
         }
     }
 }
