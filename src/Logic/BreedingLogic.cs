@@ -273,7 +273,9 @@ namespace Genassemblage.Logic
 
         private double GetAverageFromChildren(Individual male, Individual female, Func<List<Locus>, int?> function, bool isCount)
         {
-            return GetAverageValuesFromChildren(male, female, function, isCount).Values.Average();
+            // With no locus to average, such as no tetrasomic locus for the weak measure, the
+            // average is 0.
+            return GetAverageValuesFromChildren(male, female, function, isCount).Values.DefaultIfEmpty().Average();
            
         }
 

@@ -77,8 +77,8 @@ namespace Genassemblage.Logic
                 var diverseAlleleCount = male.GetDiverseAlleleCount();
                 isCorrect = diverseAlleleCount >= alleleCount;
 
-                // The first pick's allele lists are used as the running collection, so later
-                // AddRange calls also grow that individual's lists.
+                // UniqueAlleleCountListByLoci builds new lists at every read, so the first pick's
+                // lists serve as the running collection and the individual itself is untouched.
                 if (allelesInTheSet == null)
                     allelesInTheSet = bestIndividual.UniqueAlleleCountListByLoci;
                 else
@@ -98,8 +98,8 @@ namespace Genassemblage.Logic
         }
 
         /// <summary>
-        /// Exhaustive search for an exact allele count, trying ever larger sizes; the loop ends
-        /// only once a matching combination exists.
+        /// Exhaustive search for an exact allele count, trying ever larger sizes up to the whole
+        /// population; empty when no combination matches.
         /// </summary>
         public IEnumerable<Set> GetIndividualsWithTargetNumberOfAllelesObsolete(Population population, int alleleCount)
         {
@@ -108,7 +108,7 @@ namespace Genassemblage.Logic
             var allPossibleCombinations = _combinationsLogic.ChooseAllPossibleUniqueSets(individuals, setCount);
             var combinationWithTargetCount = allPossibleCombinations.Where(x => x.GetDiverseAlleleCount() == alleleCount);
 
-            while (!combinationWithTargetCount.Any())
+            while (!combinationWithTargetCount.Any() && setCount <= population.GetCount())
             {
                 setCount++;
                 var combinations = _combinationsLogic.ChooseAllPossibleUniqueSets(individuals, setCount);

@@ -71,12 +71,13 @@ namespace Genassemblage.Logic
         {
             var uniqueFemales = _combinationsLogic.ChooseAllPossibleUniqueSets(individuals, setCount);
             // The sets are built fresh for the sort, for First and for the filter, and the
-            // heterozygosity is recalculated each time.
-            var orderedList = uniqueFemales.OrderByDescending(x => x.GetGroupHeterozygoty());
-            var maxValue = orderedList.First().GetGroupHeterozygoty();
+            // heterozygosity is recalculated each time. As in SelectSetsHeterozygoty, the group
+            // value is a homozygosity, so 1 minus it is ranked.
+            var orderedList = uniqueFemales.OrderByDescending(x => 1 - x.GetGroupHeterozygoty());
+            var maxValue = 1 - orderedList.First().GetGroupHeterozygoty();
             var bestFemales = uniqueFemales.Where(x =>
-                maxValue - heterozygotyTolerance <= x.GetGroupHeterozygoty() &&
-                x.GetGroupHeterozygoty() <= maxValue + heterozygotyTolerance);
+                maxValue - heterozygotyTolerance <= 1 - x.GetGroupHeterozygoty() &&
+                1 - x.GetGroupHeterozygoty() <= maxValue + heterozygotyTolerance);
             return bestFemales;
         }
 

@@ -58,9 +58,9 @@ namespace Genassemblage.Model
         public bool IsBold { get; set; } = false;
 
         /// <summary>
-        /// The two Individuals who are breeding.
+        /// The two Individuals who are breeding, as they are now.
         /// </summary>
-        private Individual[] Parents { get; set; }
+        private Individual[] Parents => new[] {Male, Female};
 
         /// <summary>
         /// The average heterozygoty probability.
@@ -122,9 +122,6 @@ namespace Genassemblage.Model
         {
             Female = female;
             Male = male;
-            // Parents is fixed at construction; reassigning Female or Male later does not update
-            // it, so equality and overlap checks keep using the original two individuals.
-            Parents = new[] {Male, Female};
             RowPosition = row;
             ColumnPosition = column;
             Display = true;
@@ -366,7 +363,9 @@ namespace Genassemblage.Model
         {
             // Two pairs are equal when both individuals of the second pair are among the first
             // pair's parents, so the order of the individuals does not matter; a null operand
-            // throws instead of comparing.
+            // equals only null.
+            if (pair1 is null || pair2 is null)
+                return ReferenceEquals(pair1, pair2);
             return pair1.Parents.Contains(pair2.Female) && pair1.Parents.Contains(pair2.Male);
         }
 
@@ -377,9 +376,7 @@ namespace Genassemblage.Model
         /// <param name="pair2">The second pair.</param>
         public static bool operator !=(BreedingPair pair1, BreedingPair pair2)
         {
-            // Returns true whenever the pairs share any individual, so two pairs with one parent
-            // in common are both == false and != true, and a pair compared with itself is != true.
-            return ContainsTheSameIndividual(pair1, pair2);
+            return !(pair1 == pair2);
         }
     }
 }

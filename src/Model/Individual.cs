@@ -62,9 +62,9 @@ namespace Genassemblage.Model
         }
 
         /// <summary>
-        /// The sum of the frequency of the loci when mixed together.
+        /// The sum of the frequency of the loci when mixed together, each allele size once.
         /// </summary>
-        public double SumOfFrequency => Genotype.Loci.Values.SelectMany(x => x.Alleles).GroupBy(x => x.NucleotideCount).First().Sum(x => x.Frequency);
+        public double SumOfFrequency => Genotype.Loci.Values.SelectMany(x => x.Alleles).GroupBy(x => x.NucleotideCount).Sum(x => x.First().Frequency);
 
         /// <summary>
         /// The list of unique allele count.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Genassemblage.Enum;
 using Genassemblage.Logic;
 using Genassemblage.Model;
@@ -55,6 +56,24 @@ namespace Genassemblage.Tests
             Assert.Equal(0.5, _logic.GetAverageChildrenWeakHeterozygotyProbability(male, female), 10);
             // 100, 102, 104, 200, 202, 300, 302, 304.
             Assert.Equal(8, _logic.GetChildrenDiverseAlleleCount(completeMale, female));
+            // With no tetrasomic locus there is no weak homozygote.
+            Assert.Equal(0, _logic.GetAverageChildrenWeakHeterozygotyProbability(Fish.Of("m", Sex.Male, new[] { 100, 102 }), Fish.Of("f", Sex.Female, new[] { 100, 104 })));
+        }
+
+        [Fact]
+        public void PairsAreEqualWhenTheyHoldTheSameTwoIndividuals()
+        {
+            var female = Fish.Of("f", Sex.Female, new[] { 100, 102 });
+            var male = Fish.Of("m", Sex.Male, new[] { 100, 102 });
+            var pair = new BreedingPair(female, male, 0, 0);
+            var other = new BreedingPair(female, Fish.Of("m2", Sex.Male, new[] { 100, 102 }), 0, 1);
+
+            Assert.True(pair == new BreedingPair(female, male, 1, 1));
+            Assert.False(pair != new BreedingPair(female, male, 1, 1));
+            Assert.False(pair == other);
+            Assert.True(pair != other);
+            Assert.False(pair == null);
+            Assert.True(pair != null);
         }
     }
 
@@ -92,6 +111,20 @@ namespace Genassemblage.Tests
             Assert.Equal(new[] { "f1m1", "f1m2" }, _logic.SelectSetsAlleleCount(population, bestFemales, 1).Select(Fish.Names));
             Assert.Equal(new[] { "f1m1", "f1m2" }, _logic.SelectSetsHeterozygoty(population, bestFemales, 1).Select(Fish.Names));
         }
+
+        [Fact]
+        public void BestIndividualsByHeterozygosityGiveTheLeastHomozygousOffspring()
+        {
+            var individuals = new[]
+            {
+                Fish.Of("f1", Sex.Female, new[] { 100, 102 }),
+                Fish.Of("m1", Sex.Male, new[] { 104, 106 }),
+                Fish.Of("m2", Sex.Male, new[] { 100, 102 })
+            };
+
+            // f1m2 has half of its offspring homozygous, f1m1 none; m1m2 has no pair.
+            Assert.Equal(new[] { "f1m1" }, _logic.SelectBestIndividualsHeterozygoty(individuals, 2).Select(Fish.Names));
+        }
     }
 
     public class GametBankLogicTests
@@ -109,6 +142,40 @@ namespace Genassemblage.Tests
             var set = new GametBankLogic().GetIndividualsWithTargetNumberOfAlleles(population, 4).Single();
 
             Assert.Equal("s1s2s3", Fish.Names(set));
+        }
+
+        // x and y both add two alleles; y's sum to 0.4 of the bank and x's to 0.6, though x's
+        // first allele, 110, is the rarest.
+        [Fact]
+        public void OnATieTheSampleWhoseAllelesAreRarerInAllIsPicked()
+        {
+            var population = new Population("P", new List<Individual>
+            {
+                Fish.Of("x", Sex.Unknown, new[] { 110, 100 }),
+                Fish.Of("y", Sex.Unknown, new[] { 102, 104 }),
+                Fish.Of("z1", Sex.Unknown, new[] { 100, 100 }),
+                Fish.Of("z2", Sex.Unknown, new[] { 100, 100 }),
+                Fish.Of("z3", Sex.Unknown, new[] { 102, 102 })
+            });
+
+            var set = new GametBankLogic().GetIndividualsWithTargetNumberOfAlleles(population, 2).Single();
+
+            Assert.Equal("y", Fish.Names(set));
+        }
+
+        [Fact]
+        public void ExactSearchEndsEmptyWhenNoSetHasTheTargetCount()
+        {
+            var population = new Population("P", new List<Individual>
+            {
+                Fish.Of("s1", Sex.Unknown, new[] { 100, 102 }),
+                Fish.Of("s2", Sex.Unknown, new[] { 104, 106 })
+            });
+
+            var search = Task.Run(() => new GametBankLogic().GetIndividualsWithTargetNumberOfAllelesObsolete(population, 3).ToList());
+
+            Assert.True(search.Wait(5000));
+            Assert.Empty(search.Result);
         }
     }
 
