@@ -356,7 +356,7 @@ namespace Genassemblage.ViewModel
                                 Settings.StartBackgroundWorker();
                                 // The lambda reads the properties when the thread runs, so edits
                                 // made on the UI meanwhile can reach the job.
-                                Thread thread = new(() =>
+                                Thread thread = new(ShowingFailure(() =>
                                     _viewModelFacade.GetExcelBasedOnPrimaryIndicators(
                                         PopulationGroups,
                                         HeterozygosityChecked,
@@ -364,7 +364,7 @@ namespace Genassemblage.ViewModel
                                         AlleicDiversityChecked,
                                         BestValueIndicators,
                                         selectedPath)
-                                );
+                                ));
                                 thread.Start();
                             }
                         }
@@ -380,14 +380,14 @@ namespace Genassemblage.ViewModel
                             else
                             {
                                 Settings.StartBackgroundWorker();
-                                Thread thread = new(() =>
+                                Thread thread = new(ShowingFailure(() =>
                                     _viewModelFacade.GetExcelBasedOnPrimaryIndicators(
                                         PopulationGroups,
                                         BestParentsHeterozygosityChecked,
                                         BestParentsWeakHeterozygotesChecked,
                                         BestParentsAlleicDiversityChecked,
                                         selectedPath)
-                                );
+                                ));
                                 thread.Start();
                             }
                         }
@@ -420,7 +420,7 @@ namespace Genassemblage.ViewModel
                             }
 
                             Settings.StartBackgroundWorker();
-                            Thread thread = new(() =>
+                            Thread thread = new(ShowingFailure(() =>
                                 _viewModelFacade.GetExcelBasedOnVindex(
                                     PopulationGroups,
                                     VindexBestParentsHeterozygosityChecked,
@@ -431,7 +431,7 @@ namespace Genassemblage.ViewModel
                                     I_ar,
                                     PairInSetNumber,
                                     selectedPath)
-                            );
+                            ));
                             thread.Start();
                         }
                     }

@@ -145,9 +145,9 @@ namespace Genassemblage.ViewModel
                         Settings.StartBackgroundWorker();
                         // The total population is fetched again inside the thread rather than
                         // reusing the one already checked.
-                        Thread thread = new(() =>
+                        Thread thread = new(ShowingFailure(() =>
                             _viewModelFacade.GetExcel(PopulationGroups.GetTotalPopulation(), MaleCount, FemaleCount, AllelesCountChecked, selectedPath)
-                        );
+                        ));
                         thread.Start();
                     }
                 }

@@ -132,9 +132,9 @@ namespace Genassemblage.ViewModel
                     Settings.StartBackgroundWorker();
                     // Population and TargetAllelesNumber are read when the thread runs, not when
                     // it is created.
-                    Thread thread = new( () =>
+                    Thread thread = new(ShowingFailure(() =>
                         _facade.GetExcel(Population, TargetAllelesNumber, selectedPath)
-                    );
+                    ));
                     thread.Start();
                 }
             }

@@ -172,7 +172,7 @@ namespace Genassemblage.ViewModel
         private void GenerateArpFileFromExcel(string selectedPath)
         {
             Settings.StartBackgroundWorker();
-            Thread thread = new Thread(() =>
+            Thread thread = new Thread(ShowingFailure(() =>
             {
                 var arpContent = _arpConversionLogic.GenerateToArpFile(PopulationGroups, Enum.ArpConversionType.FromExcel, "");
                 Settings.CurrentProgress += 20;
@@ -186,7 +186,7 @@ namespace Genassemblage.ViewModel
                 Settings.CurrentProgress += 20;
                 Thread.Sleep(50);
                 Settings.CurrentProgress += 20;
-            });
+            }));
             thread.Start();
         }
         
@@ -197,7 +197,7 @@ namespace Genassemblage.ViewModel
         private void GenerateArpFileFromDat(string selectedPath)
         {
             Settings.StartBackgroundWorker();
-            Thread thread = new Thread(() =>
+            Thread thread = new Thread(ShowingFailure(() =>
             {
                 Settings.CurrentProgress += 30;
                 Thread.Sleep(50);
@@ -208,7 +208,7 @@ namespace Genassemblage.ViewModel
                 Settings.CurrentProgress += 20;
                 Thread.Sleep(50);
                 Settings.CurrentProgress += 20;
-            });
+            }));
             thread.Start();
         }
     }

@@ -1,4 +1,8 @@
+using System;
 using System.ComponentModel;
+using System.Threading;
+using System.Windows;
+using Genassemblage.StaticResources;
 
 namespace Genassemblage.ViewModel
 {
@@ -17,5 +21,22 @@ namespace Genassemblage.ViewModel
         {
 
         }
+
+        /// <summary>
+        /// A job for its own thread: a failure, such as an output file that can't be written, is
+        /// shown and ends the progress bar's worker instead of ending the program.
+        /// </summary>
+        protected static ThreadStart ShowingFailure(Action job) => () =>
+        {
+            try
+            {
+                job();
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("Error proccessing data", "Error");
+                Settings.CurrentProgress = 100;
+            }
+        };
     }
 }
