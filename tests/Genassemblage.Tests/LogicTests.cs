@@ -164,7 +164,7 @@ namespace Genassemblage.Tests
         }
 
         [Fact]
-        public void ExactSearchEndsEmptyWhenNoSetHasTheTargetCount()
+        public async Task ExactSearchEndsEmptyWhenNoSetHasTheTargetCount()
         {
             var population = new Population("P", new List<Individual>
             {
@@ -174,8 +174,8 @@ namespace Genassemblage.Tests
 
             var search = Task.Run(() => new GametBankLogic().GetIndividualsWithTargetNumberOfAllelesObsolete(population, 3).ToList());
 
-            Assert.True(search.Wait(5000));
-            Assert.Empty(search.Result);
+            Assert.Same(search, await Task.WhenAny(search, Task.Delay(5000)));
+            Assert.Empty(await search);
         }
     }
 
