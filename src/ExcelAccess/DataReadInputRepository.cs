@@ -29,8 +29,8 @@ namespace Genassemblage.ExcelAccess
 
             // The whole file is read at once. Both CRLF and LF line endings are accepted, and each
             // line is split on tabs.
-            string FileData = System.IO.File.ReadAllText(path);
-            string[] resultData = FileData.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.None);
+            string fileData = System.IO.File.ReadAllText(path);
+            string[] resultData = fileData.Split(new string[] { "\r\n", "\n" }, System.StringSplitOptions.None);
             foreach (string readData in resultData)
             {
                 readLines.Add(readData.Split(new string[] { "\t" }, System.StringSplitOptions.None));
@@ -40,24 +40,24 @@ namespace Genassemblage.ExcelAccess
             // the first non-empty cell is skipped.
             keys = readLines[0].Where(x => !string.IsNullOrEmpty(x)).Skip(1).ToList();
             var locuses = new List<Locus>();
-            var locusesEnd = new List<int>();
+            var locusStarts = new List<int>();
             // Row 2 holds locus names. Each non-empty cell marks where a locus begins.
             for (int i = 0; i < readLines[2].Length; i++)
             {
                 if (!string.IsNullOrEmpty(readLines[2][i]))
                 {
-                    locusesEnd.Add(i);
+                    locusStarts.Add(i);
                 }
             }
 
             // The row length closes the last locus, so every locus has an end position.
-            locusesEnd.Add(readLines[2].Length);
-            for (int i = 0; i < locusesEnd.Count - 1; i++)
+            locusStarts.Add(readLines[2].Length);
+            for (int i = 0; i < locusStarts.Count - 1; i++)
             {
-                var length = locusesEnd[i + 1] - locusesEnd[i];
+                var length = locusStarts[i + 1] - locusStarts[i];
                 // Locus width is the column distance to the next name, and it is cast directly to
                 // LocusType. For example, names at columns 3 and 5 give a width of 2.
-                locuses.Add(new Locus(readLines[2][locusesEnd[i]], (LocusType)length, 1, 0));
+                locuses.Add(new Locus(readLines[2][locusStarts[i]], (LocusType)length, 1, 0));
             }
 
             // Data rows start at row 3. Rows where every cell is empty, such as a trailing blank
@@ -119,10 +119,10 @@ namespace Genassemblage.ExcelAccess
                 Sex sex = Sex.Unknown;
                 // The individual id is population name plus column 2. If the id repeats, only the
                 // first row's individual is kept.
-                string populationId = readLines[i][0] + "_" + readLines[i][2];
-                if (!pop.ContainsKey(populationId))
+                string individualId = readLines[i][0] + "_" + readLines[i][2];
+                if (!pop.ContainsKey(individualId))
                 {
-                    pop.AddIndividual(new Individual(sex, populationId, loci));
+                    pop.AddIndividual(new Individual(sex, individualId, loci));
                 }
             }
 

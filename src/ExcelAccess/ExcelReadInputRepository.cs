@@ -173,7 +173,7 @@ namespace Genassemblage.ExcelAccess
                     populationGroup.AddPopulation(new Population(populationName));
                 var population = populationGroupData.GetPopulation(populationGroupName, populationName);
 
-                var nucleotideCount = new Dictionary<string, Locus>();
+                var loci = new Dictionary<string, Locus>();
                 foreach (var locus in tmpLoci)
                 {
                     // Each individual gets its own copy, so adding alleles does not change the
@@ -183,7 +183,7 @@ namespace Genassemblage.ExcelAccess
                     {
                         copyLocus.AddAllele(j, Convert.ToInt32(excelWorkSheet.Cells[i, startCell++].Value));
                     }
-                    nucleotideCount.Add(copyLocus.Name, copyLocus);
+                    loci.Add(copyLocus.Name, copyLocus);
                     
                 }
 
@@ -198,7 +198,7 @@ namespace Genassemblage.ExcelAccess
                 // dropped.
                 if (!population.ContainsKey(individualName))
                     population.AddIndividual(new Individual(sex, individualName,
-                        nucleotideCount));
+                        loci));
             }
 
             return populationGroupData;
@@ -230,7 +230,7 @@ namespace Genassemblage.ExcelAccess
                     populationGroup.AddPopulation(new Population(populationName));
                 var population = populationGroupData.GetPopulation(populationGroupName, populationName);
 
-                var nucleotideCount = new Dictionary<string, Locus>();
+                var loci = new Dictionary<string, Locus>();
                 foreach (var locus in tmpLoci)
                 {
                     var copyLocus = new Locus(locus);
@@ -238,7 +238,7 @@ namespace Genassemblage.ExcelAccess
                     {
                         copyLocus.AddAllele(j, Convert.ToInt32(excelWorkSheet.Cells[i, startCell++].Value));
                     }
-                    nucleotideCount.Add(copyLocus.Name, copyLocus);
+                    loci.Add(copyLocus.Name, copyLocus);
                 }
 
                 Sex sex;
@@ -248,7 +248,7 @@ namespace Genassemblage.ExcelAccess
                     sex = Sex.Male;
                 string individualName = excelWorkSheet.Cells[i, individualColumn].Value?.ToString();
                 if (!population.ContainsKey(individualName))
-                    population.AddIndividual(new Individual(sex, individualName, nucleotideCount));
+                    population.AddIndividual(new Individual(sex, individualName, loci));
             }
             return populationGroupData;
 
@@ -261,11 +261,11 @@ namespace Genassemblage.ExcelAccess
             // This is the number of gamete rows, counting from initialColumn as the first data
             // row. For example, initialColumn 2 and last row 11 give 10 gametes, so each allele of
             // a disomic locus adds 1/(10*2) = 0.05.
-            var singleGametProbability = lastCell.Row - initialColumn + 1;
+            var gametCount = lastCell.Row - initialColumn + 1;
             for (var i = initialColumn; i <= lastCell.Row; i++)
             {
                 var startColumn = initialColumn;
-                var nucleotideCount = new Dictionary<string, Locus>();
+                var loci = new Dictionary<string, Locus>();
                 foreach (var locus in tmpLoci)
                 {
                     var row = (int)locus.Type;
@@ -277,21 +277,21 @@ namespace Genassemblage.ExcelAccess
                         // this again with the same loci adds onto the earlier totals.
                         if (locus.FrequencyTable.ContainsKey(nucleotide))//the frequency count dictionary
                         {
-                            locus.FrequencyTable[nucleotide] += 1.0/(singleGametProbability * row);
+                            locus.FrequencyTable[nucleotide] += 1.0/(gametCount * row);
                         }
                         else
                         {
-                            locus.FrequencyTable.Add(nucleotide, 1.0 / (singleGametProbability*row));
+                            locus.FrequencyTable.Add(nucleotide, 1.0 / (gametCount*row));
                         }
                         copyLocus.AddAllele(j, nucleotide);
                     }
-                    nucleotideCount.Add(locus.Name,copyLocus);
+                    loci.Add(locus.Name,copyLocus);
                 }
                 string individualName = excelWorkSheet.Cells[i, individualColumn].Value?.ToString();
                 // The row's alleles were already counted above, even when a duplicate name means
                 // the individual is not added.
                 if (!gametBankData.ContainsKey(individualName))
-                    gametBankData.AddIndividual(new Individual(Sex.Unknown, individualName, nucleotideCount));
+                    gametBankData.AddIndividual(new Individual(Sex.Unknown, individualName, loci));
             }
             
             // Copies each locus frequency onto the matching alleles of every unselected

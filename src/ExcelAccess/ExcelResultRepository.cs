@@ -16,12 +16,13 @@ namespace Genassemblage.ExcelAccess
         public Excel.Range InsertPopulationGrid(Func<BreedingPair, double> function, Excel.Worksheet excelWorkSheet,
                 IEnumerable<BreedingPair> breedingPairs, string title, string maleTitle, string femaleTitle, int startColumn = 1, int startRow = 1, string numberFormat = null)
         {
-            // Grid layout from the origin: the title goes in startRow, the female title in NA,
-            // female names in DB - 1, and data from row DB. The male title column is WA, male
-            // names are in JA - 1, and data starts at column JA. For example, origin (1,1) puts
-            // female names in row 3 and male names in column 2, with data from (4,3).
-            int WA = startColumn, WB = startRow, NA = WB + 1, ND = NA + 1, DA = WA + 1, DB = NA + 2, JA = WA + 2,
-                i = DB, j = JA; 
+            // Grid layout from the origin: the title goes in startRow, the female title in
+            // femaleTitleRow, female names in the row above firstDataRow, and data from
+            // firstDataRow. Male names are in the column left of firstDataColumn, where the data
+            // starts. For example, origin (1,1) puts female names in row 3 and male names in
+            // column 2, with data from (4,3).
+            int maleTitleColumn = startColumn, femaleTitleRow = startRow + 1, firstDataRow = femaleTitleRow + 2,
+                firstDataColumn = maleTitleColumn + 2, i = firstDataRow, j = firstDataColumn;
 
             Excel.Range range;
             foreach (BreedingPair bp in breedingPairs)
@@ -55,24 +56,24 @@ namespace Genassemblage.ExcelAccess
             i += breedingPairs.Last().RowPosition;
             j += breedingPairs.Last().ColumnPosition;
 
-            range = ExcelResultMethods.GetRange(excelWorkSheet, DB, WA, i, WA);
+            range = ExcelResultMethods.GetRange(excelWorkSheet, firstDataRow, maleTitleColumn, i, maleTitleColumn);
             // Type.Missing merges the male title column across all data rows into one block. The
             // merges at 57 and 61 use true to merge row by row, and each of those ranges spans a
             // single row.
             range.Merge(Type.Missing);
             ExcelResultMethods.CenterRange(range);
 
-            range = ExcelResultMethods.GetRange(excelWorkSheet, NA, JA, NA, j);
+            range = ExcelResultMethods.GetRange(excelWorkSheet, femaleTitleRow, firstDataColumn, femaleTitleRow, j);
             range.Merge(true);
             ExcelResultMethods.CenterRange(range);
 
-            range = ExcelResultMethods.GetRange(excelWorkSheet, startRow, JA, startRow, j);
+            range = ExcelResultMethods.GetRange(excelWorkSheet, startRow, firstDataColumn, startRow, j);
             range.Merge(true);
             ExcelResultMethods.CenterRange(range);
             range.Value = title;
 
-            excelWorkSheet.Cells[DB, WA].Value = maleTitle;
-            excelWorkSheet.Cells[NA, JA].Value = femaleTitle;
+            excelWorkSheet.Cells[firstDataRow, maleTitleColumn].Value = maleTitle;
+            excelWorkSheet.Cells[femaleTitleRow, firstDataColumn].Value = femaleTitle;
 
             // Returns the bottom-right data cell so the caller can place the next block relative
             // to it.
@@ -97,7 +98,7 @@ namespace Genassemblage.ExcelAccess
             // Returns the label cell below the table as the block's last cell.
             return excelWorkSheet.Cells[startRow + 4, startColumn + 1];
         }
-        public Excel.Range InsertStandartDeviationAverage(Excel.Worksheet excelWorkSheet,
+        public Excel.Range InsertStandardDeviationAverage(Excel.Worksheet excelWorkSheet,
                 string standardDeviation, string average, double standardDeviationValue, double averageValue, int startColumn, int startRow)
         {
             // Both values go through RoundUpValue with 4 digits, and the labels sit in the column
@@ -142,7 +143,7 @@ namespace Genassemblage.ExcelAccess
             return excelWorkSheet.Cells[startRow + 1, startColumn + 1];
         }
         public Excel.Range InsertBestParentsSet(Excel.Worksheet excelWorkSheet,
-                Set bestParentsSet, string setName, bool acrosLociBold, string title = null, int startColumn = 1, int startRow = 2)
+                Set bestParentsSet, string setName, bool acrossLociBold, string title = null, int startColumn = 1, int startRow = 2)
         {
             int rowLocus = startRow + 3;
             int columnLocus = startColumn + 1;
@@ -185,9 +186,9 @@ namespace Genassemblage.ExcelAccess
                     x => 1 - (double)x / pairCount).Average();
 
             ExcelResultMethods.SetDigitsAfterComma(excelWorkSheet, rowLocus + 2, columnLocus, 3);
-            Excel.Range bha = ExcelResultMethods.GetRange(excelWorkSheet, rowLocus + 1, columnLocus, rowLocus + 2, columnLocus);
-            bha.Cells.Borders.Weight = acrosLociBold ? Excel.XlBorderWeight.xlThick : Excel.XlBorderWeight.xlThin;
-            bha.Cells.Font.Bold = acrosLociBold;
+            Excel.Range acrossLociRange = ExcelResultMethods.GetRange(excelWorkSheet, rowLocus + 1, columnLocus, rowLocus + 2, columnLocus);
+            acrossLociRange.Cells.Borders.Weight = acrossLociBold ? Excel.XlBorderWeight.xlThick : Excel.XlBorderWeight.xlThin;
+            acrossLociRange.Cells.Font.Bold = acrossLociBold;
 
             // The sample list starts four rows below the locus header row. One header row comes
             // first, then one row per individual.

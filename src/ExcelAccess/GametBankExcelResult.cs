@@ -127,9 +127,9 @@ namespace Genassemblage.ExcelAccess
             return res;
         }
 
-        public Range InsertGametBankgGeneticVariation(
+        public Range InsertGametBankGeneticVariation(
             Worksheet excelWorkSheet, Population population,
-            int totalSamplesCount, int selectecSamplesCount, int percentage,
+            int totalSamplesCount, int selectedSamplesCount, int percentage,
             int startColumn = 1, int startRow = 1)
         {
             excelWorkSheet.Cells[startRow, startColumn].Value = "Total number of samples";
@@ -144,7 +144,7 @@ namespace Genassemblage.ExcelAccess
             excelWorkSheet.Cells[startRow + 2, startColumn++].Value = "=";
 
             excelWorkSheet.Cells[startRow, startColumn].Value = totalSamplesCount;
-            excelWorkSheet.Cells[startRow + 1, startColumn].Value = selectecSamplesCount;
+            excelWorkSheet.Cells[startRow + 1, startColumn].Value = selectedSamplesCount;
             excelWorkSheet.Cells[startRow + 2, startColumn++].Value = percentage;
             (excelWorkSheet.Cells[startRow + 2, startColumn]).Value = "%";
             // The returned cell holds the "%" sign, three columns right of the labels.

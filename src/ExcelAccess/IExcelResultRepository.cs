@@ -23,10 +23,10 @@ namespace Genassemblage.ExcelAccess
         /// </summary>
         Range InsertAverageSet(Worksheet excelWorkSheet, Structs.AverageFor allPairsAverageFor, Structs.AverageFor setAverageFor,
             double chi2, int startColumn, int startRow);
-        Range InsertBestParentsSet(Worksheet excelWorkSheet, Set bestParentsSet, string setName, bool acrosLociBold,
+        Range InsertBestParentsSet(Worksheet excelWorkSheet, Set bestParentsSet, string setName, bool acrossLociBold,
             string title = null, int startColumn = 1, int startRow = 1);
         Range InsertImportance(Worksheet excelWorkSheet, double ih, double iwh, double iar, int startColumn, int startRow);
-        Range InsertStandartDeviationAverage(Worksheet excelWorkSheet, string standardDeviation, string average,
+        Range InsertStandardDeviationAverage(Worksheet excelWorkSheet, string standardDeviation, string average,
             double standardDeviationValue, double averageValue, int startColumn, int startRow);
     }
 }

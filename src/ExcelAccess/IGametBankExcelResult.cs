@@ -14,7 +14,7 @@ namespace Genassemblage.ExcelAccess
         /// <summary>
         /// percentage is the share of genetic variation that the selected samples keep.
         /// </summary>
-        Range InsertGametBankgGeneticVariation(Worksheet excelWorkSheet, Population population, int totalSamplesCount, int selectecSamplesCount,
+        Range InsertGametBankGeneticVariation(Worksheet excelWorkSheet, Population population, int totalSamplesCount, int selectedSamplesCount,
             int percentage, int startColumn = 1, int startRow = 1);
     }
 }

@@ -88,7 +88,7 @@ namespace Genassemblage.Facade
             // Deviation and average are placed two rows under the primary grid, in column 2. Both
             // are taken over the primary values of all pairs, so an empty pair sequence makes
             // Average throw.
-            var outputHeaderResultsRanges = this._excelOutputRepository.InsertStandartDeviationAverage(
+            var outputHeaderResultsRanges = this._excelOutputRepository.InsertStandardDeviationAverage(
                 excelWorkSheet,
                 Application.Current.Resources["StandardVariation"] as string,
                 Application.Current.Resources["Average"] as string,
@@ -121,27 +121,27 @@ namespace Genassemblage.Facade
         /// </summary>
         /// <param name="excelWorkSheet">The excel work sheet.</param>
         /// <param name="breedingPairs">The breeding pairs.</param>
-        /// <param name="_i_H">The i_ h.</param>
+        /// <param name="ih">The ih.</param>
         /// <param name="displayWithVindexValues">The display with vindex values.</param>
         public void InsertHeterozygosityWorksheet(
             Worksheet excelWorkSheet,
             IEnumerable<BreedingPair> breedingPairs,
-            double? _i_H,
+            double? ih,
             bool displayWithVindexValues)
         {
             // Heterozygosity sheet: v-index values are shown only when an importance weight is
             // given; displayWithVindexValues from the caller is not used here, the null check on
-            // _i_H decides.
+            // ih decides.
             this.InsertCalculationWorksheet(
                 excelWorkSheet,
                 breedingPairs,
                 BreedingPair.GetMaxHeterozygotyProbability,
                 BreedingPair.GetAverageChildrenHeterozygotyProbability,
-                (pair, maxValue) => BreedingPair.GetChildrenComponentVh(pair, _i_H ?? 0, maxValue),
+                (pair, maxValue) => BreedingPair.GetChildrenComponentVh(pair, ih ?? 0, maxValue),
                 Application.Current.Resources["ExcelWorksheetHeterozygosity"] as string,
                 Application.Current.Resources["ResultsHeaderHeterozygosity"] as string,
                 Application.Current.Resources["ResultsHeaderHeterozygosity_v_index"] as string,
-                displayWithVindexValues: _i_H != null,
+                displayWithVindexValues: ih != null,
                 numberFormat: "0.000",
                 numberFormatVindex: "0.0000");
         }
@@ -151,26 +151,26 @@ namespace Genassemblage.Facade
         /// </summary>
         /// <param name="excelWorkSheet">The excel work sheet.</param>
         /// <param name="breedingPairs">The breeding pairs.</param>
-        /// <param name="_i_wh">The i_wh.</param>
+        /// <param name="iwh">The iwh.</param>
         /// <param name="displayWithVindexValues">The display with vindex values.</param>
         public void InsertWeakHeterozygosityWorksheet(
             Worksheet excelWorkSheet,
             IEnumerable<BreedingPair> breedingPairs,
-            double? _i_wh,
+            double? iwh,
             bool displayWithVindexValues)
         {
             // Weak heterozygosity sheet; as with heterozygosity, the v-index grid depends only on
-            // whether _i_wh has a value.
+            // whether iwh has a value.
             this.InsertCalculationWorksheet(
                 excelWorkSheet,
                 breedingPairs,
                 BreedingPair.GetMaxWeakHeterozygotyProbability,
                 BreedingPair.GetAverageChildrenWeakHeterozygotyProbability,
-                (pair, maxValue) => BreedingPair.GetChildrenComponentVwh(pair, _i_wh ?? 0, maxValue),
+                (pair, maxValue) => BreedingPair.GetChildrenComponentVwh(pair, iwh ?? 0, maxValue),
                 Application.Current.Resources["ExcelWorksheetWeakHeterozygotes"] as string,
                 Application.Current.Resources["ResultsHeaderWeakHeterozygote"] as string,
                 Application.Current.Resources["ResultsHeaderWeakHeterozygote_v_index"] as string,
-                displayWithVindexValues: _i_wh != null,
+                displayWithVindexValues: iwh != null,
                 numberFormat: "0.0000",
                 numberFormatVindex: "0.0000");
         }
@@ -180,25 +180,25 @@ namespace Genassemblage.Facade
         /// </summary>
         /// <param name="excelWorkSheet">The excel work sheet.</param>
         /// <param name="breedingPairs">The breeding pairs.</param>
-        /// <param name="_i_ar">The i_ar.</param>
+        /// <param name="iar">The iar.</param>
         /// <param name="displayWithVindexValues">The display with vindex values.</param>
         public void InsertAlleleCountWorksheet(
             Worksheet excelWorkSheet,
             IEnumerable<BreedingPair> breedingPairs,
-            double? _i_ar,
+            double? iar,
             bool displayWithVindexValues)
         {
-            // Allele count sheet; the v-index grid appears only when _i_ar has a value.
+            // Allele count sheet; the v-index grid appears only when iar has a value.
             this.InsertCalculationWorksheet(
                 excelWorkSheet,
                 breedingPairs,
                 BreedingPair.GetMaxAlleleCount,
                 BreedingPair.GetChildrenDiverseAlleleCount,
-                (pair, maxValue) => BreedingPair.GetChildrenComponentVar(pair, _i_ar ?? 0, maxValue),
+                (pair, maxValue) => BreedingPair.GetChildrenComponentVar(pair, iar ?? 0, maxValue),
                 Application.Current.Resources["ExcelWorksheetAllelesInherited"] as string,
                 Application.Current.Resources["ResultsHeaderAllelesCount"] as string,
                 Application.Current.Resources["ResultsHeaderAllelesCount_v_index"] as string,
-                displayWithVindexValues: _i_ar != null,
+                displayWithVindexValues: iar != null,
                 numberFormat: null,
                 numberFormatVindex: "0.0000");
         }
@@ -341,7 +341,7 @@ namespace Genassemblage.Facade
             this.InsertSummary(
                 NextWorksheet(excelWorkBook, worksheetCount),
                 breedingPairs,
-                this.ce,
+                this.GetStatisticX2,
                 Application.Current.Resources["ExcelWorksheetSummary"] as string,
                 ih,
                 iwh,
@@ -480,12 +480,12 @@ namespace Genassemblage.Facade
         }
 
         /// <summary>
-        /// The ce
+        /// The get statistic X2
         /// </summary>
         /// <param name="allPairsAverage">The all pairs average.</param>
         /// <param name="setAverage">The set average.</param>
         /// <returns>The <see cref="double"/>.</returns>
-        private double ce(AverageFor allPairsAverage, AverageFor setAverage)
+        private double GetStatisticX2(AverageFor allPairsAverage, AverageFor setAverage)
         {
             // Delegates to the breeding logic's X2 statistic; its signature matches the
             // functionChi2 parameter of InsertSummary.

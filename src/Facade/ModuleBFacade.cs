@@ -39,7 +39,7 @@ namespace Genassemblage.Facade
             // workbook.
             var setsForPopulation = this.selectionLogic.SelectBestFemales(population.GetFemales().Values, femaleCount);
             // Tells InsertSets whether there is more than one variant.
-            var hasVarious = setsForPopulation.Count() > 1;
+            var hasVariants = setsForPopulation.Count() > 1;
             // Progress is split into count + 1 equal steps. For example, 3 sets give 100 / 4 = 25
             // per step.
             int currentPercent = (int)(100d / (setsForPopulation.Count() + 1));
@@ -53,7 +53,7 @@ namespace Genassemblage.Facade
 
                 // Each workbook gets the save path without its extension plus "_variant N", with N
                 // counting from 1.
-                this.InsertSets(chosenMalesSet, hasVarious, considerAllele, Path.ChangeExtension(savePath, null) + "_variant " + (currentWorkbook++).ToString());
+                this.InsertSets(chosenMalesSet, hasVariants, considerAllele, Path.ChangeExtension(savePath, null) + "_variant " + (currentWorkbook++).ToString());
             }
 
             // Adding 100 moves the shared progress value past complete whatever the earlier steps
@@ -68,13 +68,13 @@ namespace Genassemblage.Facade
         /// workbook at path.
         /// </summary>
         /// <param name="sets">The sets of the best females with each chosen combination of males.</param>
-        /// <param name="hasVarious">if set to <c>true</c> this workbook is one of several variants.</param>
+        /// <param name="hasVariants">if set to <c>true</c> this workbook is one of several variants.</param>
         /// <param name="considerAllele">if set to <c>true</c> the sets were chosen by allele count, otherwise by heterozygosity.</param>
         /// <param name="path">The save path.</param>
-        private void InsertSets(IEnumerable<Set> sets, bool hasVarious, bool considerAllele, string path)
+        private void InsertSets(IEnumerable<Set> sets, bool hasVariants, bool considerAllele, string path)
         {
             var title = (considerAllele ? "Sets chosen by number of alleles" : "Sets chosen by heterozygosity")
-                        + (hasVarious ? ", one of several variants of the best females" : string.Empty);
+                        + (hasVariants ? ", one of several variants of the best females" : string.Empty);
             var excelApp = new Application();
             var excelWorkBook = excelApp.Workbooks.Add();
             Worksheet excelWorkSheet = excelWorkBook.Worksheets[1];

@@ -44,7 +44,7 @@ namespace Genassemblage.Facade
                 // the samples empty; one empty row parts them from the share kept.
                 var lastCell = _excelOutputRepository.InsertGametBank(excelWorkSheet, set.SetPopulation, title);
                 lastCell = _excelOutputRepository.InsertGametBankUniqueAlleles(excelWorkSheet, uniqueAlleles, startRow: lastCell.Row + 1);
-                _excelOutputRepository.InsertGametBankgGeneticVariation(excelWorkSheet, set.SetPopulation,
+                _excelOutputRepository.InsertGametBankGeneticVariation(excelWorkSheet, set.SetPopulation,
                     totalPopulation.GetCount(), set.PopulationCount,
                     100 * uniqueAlleles.Sum(x => x.Value.AllelesCount) / allAllelesCount, startRow: lastCell.Row + 2);
                 setNumber++;

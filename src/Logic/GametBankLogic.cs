@@ -55,7 +55,7 @@ namespace Genassemblage.Logic
             Dictionary<string, List<int>> allelesInTheSet = null;
             var selectedIndividuals = new List<Individual>();
             var alreadySelected = new List<string>();
-            var male = new Set();
+            var set = new Set();
             isCorrect = false;
 
             // Resets selection flags and frequencies, because an earlier call leaves both changed
@@ -67,14 +67,14 @@ namespace Genassemblage.Logic
             {
                 var notSelected = population.Individuals.Values.Where(x => x.Selected == false && !alreadySelected.Contains(x.Name));
                 var list = notSelected.GroupBy(x => x.GetLeftOutUniqueAlleleCount(allelesInTheSet)).OrderByDescending(x => x.Key).ToList();
-                var longesGroupOfUsefullFoles = list.FirstOrDefault();
+                var groupAddingMostAlleles = list.FirstOrDefault();
                 // When no candidates remain, FirstOrDefault yields null and the next line fails.
-                var bestIndividual = longesGroupOfUsefullFoles.OrderBy(x => x.SumOfFrequency).FirstOrDefault();
+                var bestIndividual = groupAddingMostAlleles.OrderBy(x => x.SumOfFrequency).FirstOrDefault();
                 selectedIndividuals.Add(bestIndividual);
                 bestIndividual.Selected = true;
 
-                male = new Set(selectedIndividuals);
-                var diverseAlleleCount = male.GetDiverseAlleleCount();
+                set = new Set(selectedIndividuals);
+                var diverseAlleleCount = set.GetDiverseAlleleCount();
                 isCorrect = diverseAlleleCount >= alleleCount;
 
                 // UniqueAlleleCountListByLoci builds new lists at every read, so the first pick's
@@ -94,7 +94,7 @@ namespace Genassemblage.Logic
                 ExcelReadInputRepository.RecalculateFrequency(population, allelesInTheSet.Values.SelectMany(x => x).Distinct().ToList());
             }
 
-            return male;
+            return set;
         }
 
         /// <summary>

@@ -18,8 +18,8 @@ namespace Genassemblage.Logic
             var sets = SelectSets(population, bestFemales, maleSetCount);
             // Max throws when there are no male combinations, for example when there are fewer
             // males than maleSetCount.
-            var maxAllelCount = sets.Max(x => x.GetDiverseAlleleCount());
-            var result = sets.Where(x => x.GetDiverseAlleleCount() == maxAllelCount);
+            var maxAlleleCount = sets.Max(x => x.GetDiverseAlleleCount());
+            var result = sets.Where(x => x.GetDiverseAlleleCount() == maxAlleleCount);
             return result;
         }
 
@@ -51,11 +51,11 @@ namespace Genassemblage.Logic
         {
             // Materialised here, so sorting and filtering reuse the same Set objects and their
             // cached counts.
-            var uniqueFemales = _combinationsLogic.ChooseAllPossibleUniqueSets(individuals, setCount).ToList();
-            var orderedList = uniqueFemales.OrderByDescending(x => x.GetDiverseAlleleCount());
+            var uniqueSets = _combinationsLogic.ChooseAllPossibleUniqueSets(individuals, setCount).ToList();
+            var orderedList = uniqueSets.OrderByDescending(x => x.GetDiverseAlleleCount());
             var maxValue = orderedList.First().GetDiverseAlleleCount();
-            var bestFemales = uniqueFemales.Where(x => maxValue == x.GetDiverseAlleleCount());
-            return bestFemales;
+            var bestSets = uniqueSets.Where(x => maxValue == x.GetDiverseAlleleCount());
+            return bestSets;
         }
 
         public IEnumerable<Set> SelectSets(Population population, Set bestFemales, int maleSetCount)
@@ -69,16 +69,16 @@ namespace Genassemblage.Logic
 
         public IEnumerable<Set> SelectBestIndividualsHeterozygoty(IEnumerable<Individual> individuals, int setCount)
         {
-            var uniqueFemales = _combinationsLogic.ChooseAllPossibleUniqueSets(individuals, setCount);
+            var uniqueSets = _combinationsLogic.ChooseAllPossibleUniqueSets(individuals, setCount);
             // The sets are built fresh for the sort, for First and for the filter, and the
             // heterozygosity is recalculated each time. As in SelectSetsHeterozygoty, the group
             // value is a homozygosity, so 1 minus it is ranked.
-            var orderedList = uniqueFemales.OrderByDescending(x => 1 - x.GetGroupHeterozygoty());
+            var orderedList = uniqueSets.OrderByDescending(x => 1 - x.GetGroupHeterozygoty());
             var maxValue = 1 - orderedList.First().GetGroupHeterozygoty();
-            var bestFemales = uniqueFemales.Where(x =>
+            var bestSets = uniqueSets.Where(x =>
                 maxValue - heterozygotyTolerance <= 1 - x.GetGroupHeterozygoty() &&
                 1 - x.GetGroupHeterozygoty() <= maxValue + heterozygotyTolerance);
-            return bestFemales;
+            return bestSets;
         }
 
     }

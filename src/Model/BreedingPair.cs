@@ -303,7 +303,7 @@ namespace Genassemblage.Model
         /// Gets the average allele count.
         /// </summary>
         /// <param name="breedingPairs">The breeding pairs.</param>
-        static public double GetAveragelleleCount(List<BreedingPair> breedingPairs)
+        static public double GetAverageAlleleCount(List<BreedingPair> breedingPairs)
         {
             return breedingPairs.Select(x => x.AlleleCount).Average();
         }

@@ -17,7 +17,7 @@ namespace Genassemblage.ViewModel
             // Null when nothing is bound yet, so the invoke is conditional.
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
-        public virtual void UpadteFields()
+        public virtual void UpdateFields()
         {
 
         }

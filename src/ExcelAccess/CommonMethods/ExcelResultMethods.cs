@@ -106,10 +106,10 @@ namespace Genassemblage.ExcelAccess.CommonMethods
             string alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             // Shifting to 0-based lets 26 map to "Z" and not roll over into a second letter.
             num--;
-            var a = Math.Floor(num / 26);
+            var firstLetter = Math.Floor(num / 26);
             // Only two letters are produced, so a column above 702 ("ZZ") makes Substring throw.
-            if (a > 0)
-                return alphabet.Substring((int)a - 1, 1) + alphabet.Substring((int)Math.Floor(num % 26), 1);
+            if (firstLetter > 0)
+                return alphabet.Substring((int)firstLetter - 1, 1) + alphabet.Substring((int)Math.Floor(num % 26), 1);
             return alphabet.Substring((int)num, 1);
         }
 

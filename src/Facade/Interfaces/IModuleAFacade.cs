@@ -14,11 +14,11 @@ namespace Genassemblage.Facade.Interfaces
         /// <summary>
         /// When displayWithVindexValues is true, the matching weight is shown next to the values.
         /// </summary>
-        void InsertHeterozygosityWorksheet(Worksheet excelWorkSheet, IEnumerable<BreedingPair> pairs, double? _i_H,
+        void InsertHeterozygosityWorksheet(Worksheet excelWorkSheet, IEnumerable<BreedingPair> pairs, double? ih,
             bool displayWithVindexValues);
-        void InsertWeakHeterozygosityWorksheet(Worksheet excelWorkSheet, IEnumerable<BreedingPair> pairs, double? _i_wh,
+        void InsertWeakHeterozygosityWorksheet(Worksheet excelWorkSheet, IEnumerable<BreedingPair> pairs, double? iwh,
             bool displayWithVindexValues);
-        void InsertAlleleCountWorksheet(Worksheet excelWorkSheet, IEnumerable<BreedingPair> pairs, double? _i_ar,
+        void InsertAlleleCountWorksheet(Worksheet excelWorkSheet, IEnumerable<BreedingPair> pairs, double? iar,
             bool displayWithVindexValues);
         void InsertSummary(Worksheet excelWorkSheet, List<BreedingPair> pairs, Func<Structs.AverageFor, Structs.AverageFor, double> functionChi2,
             string worksheetTitle, double ih, double iwh, double iar, int bestParentsCount);
