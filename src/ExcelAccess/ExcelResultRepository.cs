@@ -113,8 +113,6 @@ namespace Genassemblage.ExcelAccess
                 AverageFor allPairsAverageFor, AverageFor setAverageFor, double chi2, int startColumn, int startRow)
 
         {
-            string separator = ExcelResultMethods.ExcelSeparator;
-            string format = "0" + separator + "0000";
             excelWorkSheet.Cells[startRow + 1, startColumn].Value = "average for all parents";
             excelWorkSheet.Cells[startRow + 2, startColumn].Value = "average for set";
             excelWorkSheet.Cells[startRow, startColumn + 1].Value = "H";
@@ -183,7 +181,7 @@ namespace Genassemblage.ExcelAccess
             // The across-loci value is the mean of the per-locus values at 151. Average throws
             // when the dictionary is empty.
             excelWorkSheet.Cells[rowLocus + 2, columnLocus].Value = heterozygotyPerLocus.Values.Select(
-                    x => 1 - (double)x / pairCount).Average();
+                    x => 1 - x / pairCount).Average();
 
             ExcelResultMethods.SetDigitsAfterComma(excelWorkSheet, rowLocus + 2, columnLocus, 3);
             Excel.Range acrossLociRange = ExcelResultMethods.GetRange(excelWorkSheet, rowLocus + 1, columnLocus, rowLocus + 2, columnLocus);
@@ -202,7 +200,7 @@ namespace Genassemblage.ExcelAccess
                 // Only the sample cell is highlighted for an individual with incomplete data. The
                 // sex cell is left plain.
                 if (!individual.Value.HasAllData)
-                    ((Excel.Range)excelWorkSheet.Cells[rowLocus, startColumn + 1]).Interior.Color = Excel.XlRgbColor.rgbYellow;
+                    excelWorkSheet.Cells[rowLocus, startColumn + 1].Interior.Color = Excel.XlRgbColor.rgbYellow;
                 rowLocus++;
             }
 

@@ -60,7 +60,7 @@ namespace Genassemblage.ExcelAccess
                 excelWorkSheet.Cells[row, startColumn].Value = individual.Name;
                 if (!currIndividual.Value.HasAllData)
                 {
-                    (excelWorkSheet.Cells[row, startColumn]).Interior.Color = XlRgbColor.rgbYellow;
+                    excelWorkSheet.Cells[row, startColumn].Interior.Color = XlRgbColor.rgbYellow;
                 }
                 row++;
             }
@@ -123,8 +123,7 @@ namespace Genassemblage.ExcelAccess
             // alleles" row.
             ExcelResultMethods.UnderlineRange(excelWorkSheet, bottomOfTheField - 1, startColumn, bottomOfTheField - 1, col);
 
-            Range res = excelWorkSheet.Cells[bottomOfTheField, col];
-            return res;
+            return excelWorkSheet.Cells[bottomOfTheField, col];
         }
 
         public Range InsertGametBankGeneticVariation(
@@ -146,7 +145,7 @@ namespace Genassemblage.ExcelAccess
             excelWorkSheet.Cells[startRow, startColumn].Value = totalSamplesCount;
             excelWorkSheet.Cells[startRow + 1, startColumn].Value = selectedSamplesCount;
             excelWorkSheet.Cells[startRow + 2, startColumn++].Value = percentage;
-            (excelWorkSheet.Cells[startRow + 2, startColumn]).Value = "%";
+            excelWorkSheet.Cells[startRow + 2, startColumn].Value = "%";
             // The returned cell holds the "%" sign, three columns right of the labels.
             return excelWorkSheet.Cells[startRow + 2, startColumn];
         }

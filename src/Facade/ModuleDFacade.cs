@@ -1,4 +1,3 @@
-using Genassemblage.Facade.Interfaces;
 using Genassemblage.ExcelAccess;
 using Genassemblage.Facade.Interfaces;
 using Genassemblage.Logic;

@@ -80,14 +80,12 @@ namespace Genassemblage.Logic
         {
             // Heterozygosity is the complement of the averaged homozygous share, e.g. 0.25
             // homozygous gives 0.75.
-            double avgH = 1 - GetAverageFromChildren(male, female, GetIsHomozygotyCount, false);
-            return avgH;
+            return 1 - GetAverageFromChildren(male, female, GetIsHomozygotyCount, false);
         }
 
         public double GetAverageChildrenWeakHeterozygotyProbability(Individual male, Individual female)
         {
-            double avgHw = GetAverageFromChildren(male, female, GetIsWeakHomozygotyCount, false);
-            return avgHw;
+            return GetAverageFromChildren(male, female, GetIsWeakHomozygotyCount, false);
         }
 
         /// <summary>
@@ -97,30 +95,26 @@ namespace Genassemblage.Logic
         {
             var uniqueMaleAlleleCount = male.Genotype.GetDifferentAllele();
             uniqueMaleAlleleCount.UnionWith(female.Genotype.GetDifferentAllele());
-            var avgAlleleCount = uniqueMaleAlleleCount.Count;
 
-            return avgAlleleCount;
+            return uniqueMaleAlleleCount.Count;
         }
 
         public double GetChildrenComponentVh(Individual male, Individual female, double ih, double hmax)
         {
             double hAvg = GetAverageChildrenHeterozygotyProbability(male, female);
-            var hv = GetChildrenComponentVh(hAvg, ih, hmax);
-            return hv;
+            return GetChildrenComponentVh(hAvg, ih, hmax);
         }
 
         public double GetChildrenComponentVar(Individual male, Individual female, double iar, double armax)
         {
             int arAvg = GetChildrenDiverseAlleleCount(male, female);
-            var arv = GetChildrenComponentVar(arAvg, iar, armax);
-            return arv;
+            return GetChildrenComponentVar(arAvg, iar, armax);
         }
 
         public double GetChildrenComponentVwh(Individual male, Individual female, double iwh, double whmax)
         {
             double whAvg = GetAverageChildrenWeakHeterozygotyProbability(male, female);
-            var whv = GetChildrenComponentVwh(whAvg, iwh, whmax);
-            return whv;
+            return GetChildrenComponentVwh(whAvg, iwh, whmax);
         }
 
         /// <summary>
@@ -129,22 +123,19 @@ namespace Genassemblage.Logic
         /// </summary>
         public double GetChildrenComponentVh(double hn, double ih, double hmax)
         {
-            var hv = ih * (hn / hmax);
-            return hv;
+            return ih * (hn / hmax);
         }
 
         public double GetChildrenComponentVar(double arn, double iar, double armax)
         {
-            var arv = (iar*arn) / armax;
-            return arv;
+            return (iar*arn) / armax;
         }
 
         public double GetChildrenComponentVwh(double whn, double iwh, double whmax)
         {
             // Lower weak homozygosity scores higher; when the maximum is within 0.0001 of zero the
             // full weight is returned, avoiding division by zero.
-            var whv = iwh*(Math.Abs(whmax) < _tolerance ? 1 : (whmax - whn)/whmax);
-            return whv;
+            return iwh*(Math.Abs(whmax) < _tolerance ? 1 : (whmax - whn)/whmax);
         }
 
         /// <summary>
@@ -253,7 +244,7 @@ namespace Genassemblage.Logic
         {
             var tetrasomic = children.Where(x => x.IsTetrasomic);
             // Counts only tetrasomic children but is later divided by the full combination count.
-            return tetrasomic.Any() ? children.Where(x => x.IsTetrasomic).Count(x => x.IsWeakHomozygoty()) : (int?) null;
+            return tetrasomic.Any() ? tetrasomic.Count(x => x.IsWeakHomozygoty()) : null;
         }
 
         private int? GetIsHomozygotyCount(List<Locus> children)
@@ -333,9 +324,7 @@ namespace Genassemblage.Logic
                 sumOfX2 += (x - avg) * (x - avg);
             }
             
-            var result = sumOfX2/(count - 1);
-            var value = Math.Sqrt(result);
-            return value;
+            return Math.Sqrt(sumOfX2/(count - 1));
         }
     }
 }

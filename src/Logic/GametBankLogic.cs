@@ -74,8 +74,7 @@ namespace Genassemblage.Logic
                 bestIndividual.Selected = true;
 
                 set = new Set(selectedIndividuals);
-                var diverseAlleleCount = set.GetDiverseAlleleCount();
-                isCorrect = diverseAlleleCount >= alleleCount;
+                isCorrect = set.GetDiverseAlleleCount() >= alleleCount;
 
                 // UniqueAlleleCountListByLoci builds new lists at every read, so the first pick's
                 // lists serve as the running collection and the individual itself is untouched.

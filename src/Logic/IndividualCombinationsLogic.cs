@@ -36,8 +36,7 @@ namespace Genassemblage.Logic
         /// </summary>
         public IEnumerable<Set> ChooseAllPossibleUniqueSets(IEnumerable<Individual> individuals, int setCount)
         {
-            var permutations = GetPermutations(individuals, setCount);
-            return permutations.Select(x => new Set(x));
+            return GetPermutations(individuals, setCount).Select(x => new Set(x));
         }
     }
 }

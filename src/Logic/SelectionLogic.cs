@@ -19,8 +19,7 @@ namespace Genassemblage.Logic
             // Max throws when there are no male combinations, for example when there are fewer
             // males than maleSetCount.
             var maxAlleleCount = sets.Max(x => x.GetDiverseAlleleCount());
-            var result = sets.Where(x => x.GetDiverseAlleleCount() == maxAlleleCount);
-            return result;
+            return sets.Where(x => x.GetDiverseAlleleCount() == maxAlleleCount);
         }
 
         /// <summary>
@@ -33,8 +32,7 @@ namespace Genassemblage.Logic
             // Ranks by 1 minus the group value, so the highest value of that complement is taken
             // as the best.
             var groupHeterozygoty = sets.Max(x => 1 - x.GetGroupHeterozygoty());
-            var result = sets.Where(x => 1- x.GetGroupHeterozygoty() >= groupHeterozygoty - heterozygotyTolerance);
-            return result;
+            return sets.Where(x => 1- x.GetGroupHeterozygoty() >= groupHeterozygoty - heterozygotyTolerance);
         }
 
         public IEnumerable<Set> SelectBestFemales(IEnumerable<Individual> individuals, int setCount)
@@ -43,8 +41,7 @@ namespace Genassemblage.Logic
             var orderedList = uniqueFemales.OrderByDescending(x => x.GetDiverseAlleleCount());
             var maxValue = orderedList.First().GetDiverseAlleleCount();
             // Filters the lazy sequence again, building and measuring every set a second time.
-            var bestFemales = uniqueFemales.Where(x => maxValue == x.GetDiverseAlleleCount());
-            return bestFemales;
+            return uniqueFemales.Where(x => maxValue == x.GetDiverseAlleleCount());
         }
 
         public IEnumerable<Set> SelectBestIndividuals(IEnumerable<Individual> individuals, int setCount)
@@ -54,16 +51,14 @@ namespace Genassemblage.Logic
             var uniqueSets = _combinationsLogic.ChooseAllPossibleUniqueSets(individuals, setCount).ToList();
             var orderedList = uniqueSets.OrderByDescending(x => x.GetDiverseAlleleCount());
             var maxValue = orderedList.First().GetDiverseAlleleCount();
-            var bestSets = uniqueSets.Where(x => maxValue == x.GetDiverseAlleleCount());
-            return bestSets;
+            return uniqueSets.Where(x => maxValue == x.GetDiverseAlleleCount());
         }
 
         public IEnumerable<Set> SelectSets(Population population, Set bestFemales, int maleSetCount)
         {
             // Every male combination is paired with the same female set.
             var uniqueMales = _combinationsLogic.ChooseAllPossibleUniqueSets(population.GetMales().Values, maleSetCount);
-            var sets = uniqueMales.Select(bestMalesSet => new Set(bestFemales, bestMalesSet));
-            return sets;
+            return uniqueMales.Select(bestMalesSet => new Set(bestFemales, bestMalesSet));
         }
 
 
@@ -75,10 +70,9 @@ namespace Genassemblage.Logic
             // value is a homozygosity, so 1 minus it is ranked.
             var orderedList = uniqueSets.OrderByDescending(x => 1 - x.GetGroupHeterozygoty());
             var maxValue = 1 - orderedList.First().GetGroupHeterozygoty();
-            var bestSets = uniqueSets.Where(x =>
+            return uniqueSets.Where(x =>
                 maxValue - heterozygotyTolerance <= 1 - x.GetGroupHeterozygoty() &&
                 1 - x.GetGroupHeterozygoty() <= maxValue + heterozygotyTolerance);
-            return bestSets;
         }
 
     }

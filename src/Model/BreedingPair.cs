@@ -181,10 +181,9 @@ namespace Genassemblage.Model
         {
             // Reading HeterozygotyProbability here computes it first if it is not yet cached, so
             // Vh can be set without a prior explicit call.
-            double componentVh = BreedingLogic.GetChildrenComponentVh(pair.HeterozygotyProbability, ih, hmax);
             // Vh stays 0 until this runs, which means V and the Vh maximum and average only hold
             // meaning after every pair has been processed.
-            return pair.Vh = componentVh;
+            return pair.Vh = BreedingLogic.GetChildrenComponentVh(pair.HeterozygotyProbability, ih, hmax);
         }
 
         /// <summary>
@@ -196,8 +195,7 @@ namespace Genassemblage.Model
         /// <param name="whmax">The maximum weak heterozygoty probability.</param>
         static public double GetChildrenComponentVwh(BreedingPair pair, double iwh, double whmax)
         {
-            double componentVwh = BreedingLogic.GetChildrenComponentVwh(pair.WeakHeterozygotyProbability, iwh, whmax);
-            return pair.Vwh = componentVwh;
+            return pair.Vwh = BreedingLogic.GetChildrenComponentVwh(pair.WeakHeterozygotyProbability, iwh, whmax);
         }
 
         /// <summary>
@@ -208,8 +206,7 @@ namespace Genassemblage.Model
         /// <param name="armax">The maximum mumber of allele of all pairs</param>
         static public double GetChildrenComponentVar(BreedingPair pair, double iar, double armax)
         {
-            double componentVar = BreedingLogic.GetChildrenComponentVar(pair.AlleleCount, iar, armax);
-            return pair.Var = componentVar;
+            return pair.Var = BreedingLogic.GetChildrenComponentVar(pair.AlleleCount, iar, armax);
         }
 
         /// <summary>

@@ -111,8 +111,7 @@ namespace Genassemblage.Model
             {
                 // Zero sizes are skipped here and each locus is counted on its own; every key in
                 // addedAlleles must name a locus of this genotype or the indexer throws.
-                var sum2 = Genotype.Loci[addedAllele.Key].Alleles.Select(x => x.NucleotideCount).Where(x => x != 0 && !addedAllele.Value.Contains(x)).Distinct().Count();
-                sum += sum2;
+                sum += Genotype.Loci[addedAllele.Key].Alleles.Select(x => x.NucleotideCount).Where(x => x != 0 && !addedAllele.Value.Contains(x)).Distinct().Count();
             }
 
             return sum;

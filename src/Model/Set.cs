@@ -92,8 +92,7 @@ namespace Genassemblage.Model
         public int GetDiverseAlleleCount()
         {
             // Computed once and stored; later calls return the stored count.
-            var diverseAlleleCount = _diverseAlleleCount ?? (_diverseAlleleCount = _groupAlleleHeterozygotyLogic.GetDiverseAlleleCount(SetPopulation));
-            return diverseAlleleCount.Value;
+            return _diverseAlleleCount ??= _groupAlleleHeterozygotyLogic.GetDiverseAlleleCount(SetPopulation);
         }
 
         public Dictionary<string, int> GetTotalAlleleCount()
