@@ -58,7 +58,7 @@ namespace Genassemblage.ExcelAccess
 
             range = ExcelResultMethods.GetRange(excelWorkSheet, firstDataRow, maleTitleColumn, i, maleTitleColumn);
             // Type.Missing merges the male title column across all data rows into one block. The
-            // merges at 57 and 61 use true to merge row by row, and each of those ranges spans a
+            // two merges below use true to merge row by row, and each of those ranges spans a
             // single row.
             range.Merge(Type.Missing);
             ExcelResultMethods.CenterRange(range);
@@ -121,8 +121,8 @@ namespace Genassemblage.ExcelAccess
             excelWorkSheet.Cells[startRow, startColumn + 4].Value = "v";
             excelWorkSheet.Cells[startRow + 1, startColumn + 1].Value = allPairsAverageFor.H;
             excelWorkSheet.Cells[startRow + 1, startColumn + 2].Value = allPairsAverageFor.Wh;
-            // The cast truncates the Ar average toward zero instead of rounding it. The cast at
-            // 115 does the same.
+            // The cast truncates the Ar average toward zero instead of rounding it, as does the
+            // one for the set's Ar below.
             excelWorkSheet.Cells[startRow + 1, startColumn + 3].Value = (int)allPairsAverageFor.Ar;
             excelWorkSheet.Cells[startRow + 1, startColumn + 4].Value = allPairsAverageFor.V;
             // The H, Wh and V cells are written raw first and then written again through
@@ -169,7 +169,7 @@ namespace Genassemblage.ExcelAccess
                 ExcelResultMethods.DisplayAlleleValue(excelWorkSheet, locus, rowLocus, columnLocus, allelesPerLocus[locus.Name]);
                 // The displayed value is 1 minus the locus total divided by the pair count. For
                 // example, a total of 1.2 over 4 pairs shows 0.7. A pairCount of zero gives a
-                // non-finite value here and at 157.
+                // non-finite value here and in the across-loci value.
                 ExcelResultMethods.DisplayHeterozygotyValue(excelWorkSheet, locus, rowLocus, columnLocus, 1 - (heterozygotyPerLocus[locus.Name] / pairCount));
                 // Each locus takes as many columns as the integer value of its Type, so the next
                 // locus starts after that width.
@@ -178,8 +178,8 @@ namespace Genassemblage.ExcelAccess
 
             excelWorkSheet.Cells[rowLocus, columnLocus].Value = "acros loci";
             excelWorkSheet.Cells[rowLocus + 1, columnLocus].Value = bestParentsSet.GetDiverseAlleleCount();
-            // The across-loci value is the mean of the per-locus values at 151. Average throws
-            // when the dictionary is empty.
+            // The across-loci value is the mean of the per-locus values shown above. Average
+            // throws when the dictionary is empty.
             excelWorkSheet.Cells[rowLocus + 2, columnLocus].Value = heterozygotyPerLocus.Values.Select(
                     x => 1 - x / pairCount).Average();
 

@@ -132,7 +132,7 @@ namespace Genassemblage.Logic
             while (!selectedSets.Any() && setCount <= population.GetCount())
             {
                 setCount++;
-                // This flag is written here but not read in the shown code.
+                // This flag is written here but read nowhere.
                 _combinationFound = false;
                 var combinations = _combinationsLogic.ChooseAllPossibleUniqueSets(individuals, setCount);
                 var tasks = new List<Task>();
