@@ -33,7 +33,7 @@ namespace Genassemblage.Model
         /// Caches the diverse allele count; the population is never replaced after construction, so
         /// the cached value stays valid.
         /// </summary>
-        private int? _diverseAlleleCount { get; set; }
+        private int? _diverseAlleleCount;
 
         #endregion
 

@@ -15,15 +15,12 @@ namespace Genassemblage.StaticResources
 
         public static void StartBackgroundWorker()
         {
-            // The value 1 is overwritten at once, so only 0 remains.
-            CurrentProgress = 1;
             CurrentProgress = 0;
             CreateBackgroundWorker();
             ClearProgressBar();
         }
         public static void StopBackgroundWorker()
         {
-            CurrentProgress = 1;
             CurrentProgress = 0;
             // Throws if no worker has been created yet.
             Worker.CancelAsync();
