@@ -157,7 +157,7 @@ namespace Genassemblage.ExcelAccess
 
             for (var i = startRow; i <= lastCell.Row; i++)
             {
-                // Rows with a blank group cell are skipped, here and in the Dat variant below.
+                // Rows with a blank group cell are skipped.
                 if (string.IsNullOrEmpty(excelWorkSheet.Cells[i, populationGroupColumn].Value?.ToString()))
                     continue;
                 // Allele columns start at 5 and are used in tmpLoci order, with Type columns per
@@ -207,51 +207,8 @@ namespace Genassemblage.ExcelAccess
         public PopulationGroupTable CreateIndividualsFromPopulationGroupDat(Worksheet excelWorkSheet, Range lastCell,
             List<Locus> tmpLoci)
         {
-            var populationGroupData = new PopulationGroupTable();
             const int startRow = 2; //first row is headers
-            const int populationGroupColumn = 1;
-            const int populationColumn = 2;
-            const int sexColumn = 3;
-            const int individualColumn = 4;
-            //the populations will fill the rest in a hierarchy
-
-            for (var i = startRow; i <= lastCell.Row; i++)
-            {
-                if (string.IsNullOrEmpty(excelWorkSheet.Cells[i, populationGroupColumn].Value?.ToString()))
-                    continue;
-                var startCell = 5; //start at nucleotide count not header
-                string populationGroupName = excelWorkSheet.Cells[i, populationGroupColumn].Value.ToString();
-                if (!populationGroupData.ContainsKey(populationGroupName))
-                    populationGroupData.AddPopulationGroup(new PopulationGroup(populationGroupName));
-                var populationGroup = populationGroupData.GetPopulationGroup(populationGroupName);
-
-                string populationName = excelWorkSheet.Cells[i, populationColumn].Value.ToString();
-                if (!populationGroup.ContainsKey(populationName))
-                    populationGroup.AddPopulation(new Population(populationName));
-                var population = populationGroupData.GetPopulation(populationGroupName, populationName);
-
-                var loci = new Dictionary<string, Locus>();
-                foreach (var locus in tmpLoci)
-                {
-                    var copyLocus = new Locus(locus);
-                    for (var j = 0; j < (int)copyLocus.Type; j++) //there are as many copies as there are row(allelic richness) 
-                    {
-                        copyLocus.AddAllele(j, Convert.ToInt32(excelWorkSheet.Cells[i, startCell++].Value));
-                    }
-                    loci.Add(copyLocus.Name, copyLocus);
-                }
-
-                Sex sex;
-                if (excelWorkSheet.Cells[i, sexColumn].Value?.ToString() == "F")
-                    sex = Sex.Female;
-                else
-                    sex = Sex.Male;
-                string individualName = excelWorkSheet.Cells[i, individualColumn].Value?.ToString();
-                if (!population.ContainsKey(individualName))
-                    population.AddIndividual(new Individual(sex, individualName, loci));
-            }
-            return populationGroupData;
-
+            return CreateIndividualsFromPopulationGroup(excelWorkSheet, lastCell, tmpLoci, startRow);
         }
 
         public Population CreateIndividualsFromGametBank(Worksheet excelWorkSheet, int initialColumn,Range lastCell,List<Locus> tmpLoci)
